@@ -1,0 +1,7 @@
+namespace PriraTor
+{
+    public static class Definitions
+    {
+        public static string Space = " ";
+    }
+}
