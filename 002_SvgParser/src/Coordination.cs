@@ -1,4 +1,5 @@
 using System;
+using WaitEvent = ScanPackHelper.ScanPackLib.WAIT_EVENT_TYPES;
 
 namespace PriraTor
 {

@@ -7,6 +7,14 @@ using System.ComponentModel;
 
 namespace ScanPackHelper
 {
+	/// <summary>
+	/// Return values of the native routines, compared with their uint results.
+	/// </summary>
+	public static class RetVals
+	{
+		public const uint RetVal_ok = (uint)SPK_RC.SPK_OPERATION_OK;
+	}
+
 	public enum CopyDirection
 	{
       TO_LASER = 0,
@@ -545,6 +553,9 @@ namespace ScanPackHelper
 	  public float Amplitude;
 	  public float TimeDelay;
 	  public float LaserAdj;
+	  public float LaserOffsetAdj;
+	  public float LaserForwardAdj;
+	  public float LaserEdgeAdj;
 	  public float ResvA;
 	  public float ResvB;
 	  public float ResvC;
@@ -558,6 +569,7 @@ namespace ScanPackHelper
 	  public float Width;
 	  public float Power;
 	  public int Count;
+	  public float PowerAlt;
 	  public float ResvA;
 	  public float ResvB;
 	  public float ResvC;
@@ -571,6 +583,7 @@ namespace ScanPackHelper
 	  public float PWMFrequency;
 	  public float PWMWidth;
 	  public float Power;
+	  public float PowerAlt;
 	  public float ResvA;
 	  public float ResvB;
 	  public float ResvC;

@@ -380,6 +380,17 @@ namespace ScanPackHelper
          * @param syncDomain- handle previously opened by SpkGetSyncDomain
          * 
          */
+        /** Reads and sets the stage offset (LaserLIB). */
+        [DllImport("LaserLIB.dll")]
+        public static extern UInt32 GetStageOffset(
+            UInt32 syncdomain,
+            ref Point_3d_type offset);
+
+        [DllImport("LaserLIB.dll")]
+        public static extern UInt32 SetStageOffset(
+            UInt32 syncdomain,
+            ref Point_3d_type offset);
+
         [DllImport("LaserLIB.dll")]
         public static extern UInt32 SaveRotaryConfig(
             UInt32 syncdomain,
@@ -789,6 +800,13 @@ namespace ScanPackHelper
         public static extern UInt32 spk_clear_stage_count(
             UInt32 syncDomain,
             UInt32 stageSelectMask);
+
+        /** Sets the count of the selected stages. */
+        [DllImport("ScanPack.dll", CharSet = CharSet.Ansi)]
+        public static extern UInt32 spk_set_stage_count(
+            UInt32 syncDomain,
+            UInt32 stageSelectMask,
+            Int32 count);
 
         /**-------------------------------------------------------------------
           * Jog the mass of mechanics constrained by each axis
@@ -1868,6 +1886,16 @@ namespace ScanPackHelper
         public static extern UInt32 spk_set_wobble_parameters(
             UInt32 sdh,
             ref Wobble_params_type Params);
+
+        [DllImport("ScanPack.dll", CharSet = CharSet.Ansi)]
+        public static extern UInt32 spk_get_raster_parameters(
+            UInt32 sdh,
+            ref Raster_params_type Params);
+
+        [DllImport("ScanPack.dll", CharSet = CharSet.Ansi)]
+        public static extern UInt32 spk_set_raster_parameters(
+            UInt32 sdh,
+            ref Raster_params_type Params);
 
         /**---------------------------------------------------------------------
          *Client waits for the Komodo Comm Manager's

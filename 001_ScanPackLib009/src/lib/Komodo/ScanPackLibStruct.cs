@@ -187,6 +187,19 @@ namespace ScanPackHelper
             public float ResvD;
         }
 
+        [StructLayout(LayoutKind.Sequential)]
+        public struct Raster_params_type
+        {
+            public int Mode;
+            public float PixelPitch;
+            public float LinkRate;
+            public float LinkSettleTC;
+            public float PulseWidth;
+            public float PixelFreq;
+            public int Replication;
+            public int PixelCount;
+        }
+
         public enum WAIT_EVENT_TYPES : int
         {
             XY_POSITION = 0x00000001,

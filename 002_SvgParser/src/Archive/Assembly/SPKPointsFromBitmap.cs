@@ -227,7 +227,7 @@ namespace PriraTor
 
             public unsafe void LockImage()
             {
-                Rectangle bounds = new Rectangle(Point.Empty, workingBitmap.Size);
+                Rectangle bounds = new Rectangle(System.Drawing.Point.Empty, workingBitmap.Size);
 
                 width = bounds.Width * sizeof(PixelData);
                 if (width % 4 != 0) width = 4 * (width / 4 + 1);

@@ -70,7 +70,7 @@ namespace PriraTor
                     using (var graphicsPath = new GraphicsPath())
                     {
                         graphicsPath.Reset();
-                        graphicsPath.AddString("TEST", fontFamily, 0, 100f, Point.Empty, new StringFormat());
+                        graphicsPath.AddString("TEST", fontFamily, 0, 100f, System.Drawing.Point.Empty, new StringFormat());
                     }
                 }
                 catch

@@ -92,7 +92,7 @@ namespace PriraTor
                     using (var gp = new GraphicsPath())
                     {
                         gp.Reset();
-                        gp.AddString("TEST", fontFamily, 0, 100, Point.Empty, new StringFormat());
+                        gp.AddString("TEST", fontFamily, 0, 100, System.Drawing.Point.Empty, new StringFormat());
                     }
                 }
                 catch
