@@ -35,7 +35,7 @@ namespace PriraTor
             float pitch
             )
         {
-            Bitmap tileBmp = (Bitmap)Image.FromFile(SupportFilesPath() + "\\tile.bmp");
+            Bitmap tileBmp = (Bitmap)Image.FromFile(System.IO.Path.Combine(SupportFilesPath(), "tile.bmp"));
             int tilePixelWidth = tileBmp.Width;
             int tilePixelHeight = tileBmp.Height;
 

@@ -54,7 +54,7 @@ namespace PriraTor
 
             try
             {
-                Bitmap tile_bmp = (Bitmap)Image.FromFile(SupportFilesPath() + "\\tile.bmp");
+                Bitmap tile_bmp = (Bitmap)Image.FromFile(System.IO.Path.Combine(SupportFilesPath(), "tile.bmp"));
 
                 int tile_w, tile_h;
                 tile_w = tile_bmp.Width;

@@ -517,13 +517,13 @@ namespace PriraTor
         {
             try
             {
-                string prog = SupportFilesPath() + @"\Hpgl2Gcx.exe";
+                string prog = System.IO.Path.Combine(SupportFilesPath(), "Hpgl2Gcx.exe");
                 string args = @"-c=vector_cmds.def -hpgl=" + @"""" + EscapeArgument(properties.FileName) + @"""";
                 string working_dir = DataFilesPath();
                 string stdout = string.Empty;
                 vectors = new List<Vector>();
                 RunProcess(prog, args, working_dir, 15000, ref stdout);
-                string path = working_dir + @"\temphpgl.tsv";
+                string path = System.IO.Path.Combine(working_dir, "temphpgl.tsv");
                 string[] lines = System.IO.File.ReadLines(path).ToArray();
                 foreach (string line in lines)
                 {
@@ -619,7 +619,7 @@ namespace PriraTor
                     }
 
                     string stdout = string.Empty;
-                    if (RunProcess(SupportFilesPath() + @"\Hershey.exe", font + " " + text.Height.ToString() + @" """ + EscapeArgument(text.Text) + @"""", SupportFilesPath(), 15000, ref stdout) == true)
+                    if (RunProcess(System.IO.Path.Combine(SupportFilesPath(), "Hershey.exe"), font + " " + text.Height.ToString() + @" """ + EscapeArgument(text.Text) + @"""", SupportFilesPath(), 15000, ref stdout) == true)
                     {
                         string[] val = stdout.Split('\n');
                         foreach (string i in val)
