@@ -97,7 +97,7 @@ namespace Tests
 
         private static string HalfWhiteImage()
         {
-            string file = Path.Combine(Path.GetTempPath(), "half_white_test.bmp");
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bmp");
             using (Bitmap bmp = new Bitmap(20, 10))
             {
                 for (int x = 0; x < 20; x++)

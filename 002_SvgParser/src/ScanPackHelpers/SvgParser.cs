@@ -68,6 +68,7 @@ namespace PriraTor.SvgParser
              * cad entities can be recursively deconstructed & translated into usable, dxf data. */
             try
             {
+                PointerDict.newDict();
                 SvgNode root = new SvgNode();
 
                 SvgTextReader reader = new SvgTextReader(stream, null);

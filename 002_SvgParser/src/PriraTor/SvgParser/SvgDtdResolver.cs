@@ -1,21 +1,18 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Xml;
 
 namespace PriraTor.SvgParser
 {
     /// <summary>
-    /// Answers the XML reader's requests for external DTDs and entities locally, never over the network:
-    /// a W3C SVG DTD (any system identifier naming svg) is answered by a small DTD that only supplies the
-    /// xlink namespace declaration the real one defaults on the svg element; anything else by an empty stream.
+    /// Answers the XML reader's requests for external DTDs and entities locally, never over the network
+    /// nor from the file system: every one (the W3C SVG DTDs included) is answered by an empty stream,
+    /// so a DOCTYPE naming them parses offline. Entities an internal subset declares still work;
+    /// the attribute defaults of the real SVG DTD are not needed (SvgTextReader declares the xlink prefix).
     /// </summary>
     class SvgDtdResolver : XmlResolver
     {
-        private const string svgDtd =
-            "<!ATTLIST svg xmlns:xlink CDATA \"http://www.w3.org/1999/xlink\">\n";
-
         public override ICredentials Credentials
         {
             set { }
@@ -40,11 +37,6 @@ namespace PriraTor.SvgParser
                 throw new XmlException(String.Format("SvgDtdResolver.GetEntity(): cannot return {0}.", ofObjectToReturn));
             }
 
-            string uri = absoluteUri == null ? String.Empty : absoluteUri.ToString();
-            if (uri.IndexOf("svg", StringComparison.OrdinalIgnoreCase) >= 0)
-            {
-                return new MemoryStream(Encoding.UTF8.GetBytes(svgDtd));
-            }
             return new MemoryStream(new byte[0]);
         }
 

@@ -116,6 +116,7 @@ namespace PriraTor.SvgParser
             }
             catch (Exception e)
             {
+                if (depth > 0 && e is SvgException) { throw; }    // a use inside a referenced element: the outermost one reports
                 throw new SvgException(String.Format("Use.Parse(): {0}", e.Message));
             }
         }

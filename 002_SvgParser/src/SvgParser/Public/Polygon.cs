@@ -54,7 +54,7 @@ namespace PriraTor.SvgParser
             {
                 Vectors = new VectorList();
 
-                MatchCollection allPoints = Regex.Matches(attributes["points"], @"[-+]?\d*\.\d+|\d+");
+                MatchCollection allPoints = Regex.Matches(attributes["points"], @"[-+]?(\d*\.\d+|\d+)");
                 List<float> p = new List<float>(4);
 
                 foreach (Object thisMatch in allPoints)

@@ -32,6 +32,7 @@ namespace PriraTor.SvgParser
                         {
                             case "points":
                                 attributes.Add(reader.LocalName, reader.Value); break;
+                            case "transform": attributes.Add(reader.LocalName, reader.Value); break;
                             case "id":
                                 PointerDict.add(reader.Value, node);
                                 attributes.Add(reader.LocalName, reader.Value);
@@ -53,7 +54,7 @@ namespace PriraTor.SvgParser
             {
                 Vectors = new VectorList();
 
-                MatchCollection allPoints = Regex.Matches(attributes["points"], @"[-+]?\d*\.\d+|\d+");
+                MatchCollection allPoints = Regex.Matches(attributes["points"], @"[-+]?(\d*\.\d+|\d+)");
                 List<float> p = new List<float>(4);
 
                 foreach (Object thisMatch in allPoints)

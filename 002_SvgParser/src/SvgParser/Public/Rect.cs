@@ -103,7 +103,7 @@ namespace PriraTor.SvgParser
                     _rx = Math.Min(_rx * 2, _width);
                     _ry = Math.Min(_ry * 2, _height);
 
-                    PointF p = new PointF(_x, _y); ;
+                    PointF p = new PointF(_x, -_y); ;
 
                     p1.X = Math.Min(p.X + _rx / 2, p.X + _width * 0.5f);
                     p1.Y = p.Y;
