@@ -7,7 +7,7 @@ namespace PriraTor
 
     public class ArcProperties
     {
-        /// <summary>The arc runs from Start through Control to End.</summary>
+        /// <summary>The arc leaves Start towards Control (a point on its tangent there) and ends at End.</summary>
         public Point Start { get; set; } = new Point();
         public Point Control { get; set; } = new Point();
         public Point End { get; set; } = new Point();

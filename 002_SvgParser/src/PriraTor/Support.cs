@@ -175,7 +175,7 @@ namespace PriraTor
                             float start = type == "ARC" ? DxfValue(e, 50) * kPi / 180 : 0;
                             float end = type == "ARC" ? DxfValue(e, 51) * kPi / 180 : 2 * kPi;
                             if (end <= start) end += 2 * kPi;
-                            int segments = Math.Max(1, (int)Math.Ceiling(DxfSegmentsPerCircle * (end - start) / (2 * kPi)));
+                            int segments = Math.Max(1, (int)Math.Ceiling(DxfSegmentsPerCircle * (end - start) / (2 * kPi) - 1e-3));
                             closed = type == "CIRCLE";
                             if (closed) segments--;
                             float r = DxfValue(e, 40);

@@ -302,7 +302,7 @@ namespace PriraTor
 		private static List<Point> GetBezierPoints(Point start, Point control, Point end, int segments)
 		{
 			var points = new List<Point>();
-			points.Add(start);
+			points.Add((Point)start.Clone());
 			
 			for (int i = 1; i < segments; i++)
 			{
@@ -312,13 +312,13 @@ namespace PriraTor
                 float level = (float)((1f - t) * (1f - t) * start.Z + 2.0f * (1f - t) * t * control.Z + t * t * end.Z);
 				points.Add(new Point(pixel, line, level));
 			}
-			points.Add(end);
+			points.Add((Point)end.Clone());
 			return points;
 		}
         private static List<Point> GetCubicBezierPoints(Point start, Point control1, Point control2, Point end, int segments)
         {
             var points = new List<Point>();
-            points.Add(start);
+            points.Add((Point)start.Clone());
 
             for (int i = 1; i < segments; i++)
             {
@@ -328,7 +328,7 @@ namespace PriraTor
                 float level = (float)((1 - t) * (1 - t) * (1 - t) * start.Z + 3.0f * (1f - t) * (1f - t) * t * control1.Z + 3.0f * (1f - t) * t * t * control2.Z + t * t * t * end.Z);
                 points.Add(new Point(pixel, line, level));
             }
-            points.Add(end);
+            points.Add((Point)end.Clone());
             return points;
         }
 		/// <summary>
@@ -359,8 +359,8 @@ namespace PriraTor
 
                 if ((normVp / normP1 / normP2) < 1E-15)
                 {
-                    points.Add(fixed_point);
-                    points.Add(arc_endpoint);
+                    points.Add((Point)fixed_point.Clone());
+                    points.Add((Point)arc_endpoint.Clone());
                     return points;
                 }
 
@@ -376,14 +376,14 @@ namespace PriraTor
                 Point r1 = fixed_point.Sum(centerArc.Negative);
                 Point r2 = VectorProduct(unitVector_Prp, r1);
 
-                points.Add(start);
+                points.Add((Point)start.Clone());
                 for (int i = 1; i < segments; i++)
                 {
                     double angle = fi * i / segments;
                     Point vectPunto = centerArc.Sum(r1.Scale((float)Math.Cos(angle)).Sum(r2.Scale((float)Math.Sin(angle))));
                     points.Add(vectPunto);
                 }
-                points.Add(end);
+                points.Add((Point)end.Clone());
                 return points;
             }
             catch (Exception exception)
@@ -529,14 +529,14 @@ namespace PriraTor
 					fill.NormalToPlane.End.X   != 0.0f || fill.NormalToPlane.End.Y   != 0.0f || fill.NormalToPlane.End.Z   != 0.0f)  
 				{
 					must_rotate = true;
-					VectorList vector = new VectorList(); vector.vectors.Add(fill.NormalToPlane);
+					VectorList vector = new VectorList(); vector.vectors.Add(new Vector(fill.NormalToPlane));
 					float dy = vector.vectors[0].End.Y - vector.vectors[0].Start.Y;
 					float dz =vector.vectors[0].End.Z - vector.vectors[0].Start.Z;
-					x_angle = (float)(Math.Acos(dz / Math.Sqrt(dy * dy + dz * dz)));
+					x_angle = (float)Math.Atan2(dy, dz);
 					vector.Rotate(x_angle, 0.0f, 0.0f);
 					float dx = vector.vectors[0].End.X - vector.vectors[0].Start.X;
 					dz       = vector.vectors[0].End.Z - vector.vectors[0].Start.Z;
-					y_angle = (float)(Math.Acos(dz / Math.Sqrt(dx * dx + dz * dz)));
+					y_angle = (float)Math.Atan2(dx, dz);
 					vector.Rotate(0.0f, -y_angle, 0.0f);
 				}
 
@@ -1255,7 +1255,7 @@ namespace PriraTor
 					 float r = rotated_grid.Element(n).Z + radius;	// vertical plane passing through the bottom of the grid
 					 float px, py, pz;
 					 float theta, phi;
-					if (wrap_type == WrapType.Linear)
+					if (wrap_type == WrapType.Gall)
 					{
 					 	theta = (float)(x / r);
 					 	phi = (float)(System.Math.PI / 2.0 - y / r);

@@ -464,17 +464,15 @@ namespace PriraTor
                 {
                     need_flatten = true;
                     VectorList V = new VectorList();
-                    V.vectors.Add(fill.NormalToPlane);
+                    V.vectors.Add(new Vector(fill.NormalToPlane));
                     float y = V.vectors[0].End.Y - V.vectors[0].Start.Y;
                     float z = V.vectors[0].End.Z - V.vectors[0].Start.Z;
-                    rot_x = (float)Math.Acos(z / Math.Sqrt(y * y + z * z));
-                    if ((float)Math.Asin(y / Math.Sqrt(y * y + z * z)) < 0 && rot_y >= 0) { rot_x *= -1; }
+                    rot_x = (float)Math.Atan2(y, z);
 
                     V.Rotate(rot_x, 0, 0);
                     float x = V.vectors[0].End.X - V.vectors[0].Start.X;
                     z = V.vectors[0].End.Z - V.vectors[0].Start.Z;
-                    rot_y = (float)Math.Acos(z / Math.Sqrt(x * x + z * z));
-                    if ((float)Math.Asin(x / Math.Sqrt(x * x + z * z)) < 0 && rot_y >= 0) { rot_y *= -1; }
+                    rot_y = (float)Math.Atan2(x, z);
 
                     V.Rotate(0, -rot_y, 0);
                 }
@@ -702,29 +700,14 @@ namespace PriraTor
         }
         public bool Remove(VectorList vector_list)
         {
-            int startIndex = 0;
-
-            for (int index = 0; index < vectors.Count; ++index)
+            for (int startIndex = 0; vector_list.Count > 0 && startIndex + vector_list.Count <= vectors.Count; ++startIndex)
             {
-                if (!(vectors.ElementAt(startIndex).Equals(vector_list.Element(0))))
+                int matched = 0;
+                while (matched < vector_list.Count && vectors[startIndex + matched].Equals(vector_list.vectors[matched])) { ++matched; }
+                if (matched == vector_list.Count)
                 {
-                    startIndex = index;
-                }
-
-                else if (vectors.ElementAt(index).Equals(vector_list.Element(index - startIndex)))
-                {
-                    if ((index - startIndex + 1) == vector_list.Count)
-                    {
-                        for (int j = index; j >= startIndex; --j)
-                        {
-                            vectors.RemoveAt(j);
-                        }
-                        return true;
-                    }
-                }
-                else
-                {
-                    startIndex = index;
+                    vectors.RemoveRange(startIndex, matched);
+                    return true;
                 }
             }
             return false;
@@ -1445,7 +1428,7 @@ namespace PriraTor
                 bool done = true;
                 VectorList original_diamond = new VectorList(new DiagonalProperties(this, 3));
                 float fraction = original_diamond.Element(0).Length / 1e6f;
-                List<Vector> vectors_temp = new List<Vector>(vectors);
+                List<Vector> vectors_temp = vectors.Select(v => (Vector)v.Clone()).ToList();
                 checks = 0;
                 while (done == true)
                 {
