@@ -8,8 +8,8 @@ namespace PriraTor.SvgParser
 {
     /// <summary>
     /// The text element: its text drawn in the system font that font-family names (the first one installed;
-    /// otherwise the generic sans-serif), font-size high (the em size), starting, centred or ending at x
-    /// (text-anchor) with its baseline at y. Only the element's own text before any child element is drawn.
+    /// otherwise the generic sans-serif), font-size high (the em size), starting at x with its baseline at y.
+    /// Only the element's own text before any child element is drawn.
     /// </summary>
     class Text : SvgShape
     {
@@ -44,7 +44,6 @@ namespace PriraTor.SvgParser
                             case "y":
                             case "font-family":
                             case "font-size":
-                            case "text-anchor":
                             case "style":
                             case "transform": attributes.Add(reader.LocalName, reader.Value); break;
                             case "id":
@@ -93,21 +92,14 @@ namespace PriraTor.SvgParser
                     if (glyphs.Count > 0)
                     {
                         float minX = float.MaxValue;
-                        float maxX = float.MinValue;
                         foreach (Vector v in glyphs.vectors)
                         {
                             minX = Math.Min(minX, Math.Min(v.Start.X, v.End.X));
-                            maxX = Math.Max(maxX, Math.Max(v.Start.X, v.End.X));
                         }
-
-                        float anchorX = minX;
-                        string anchor = getProperty("text-anchor");
-                        if (anchor == "middle") { anchorX = (minX + maxX) / 2; }
-                        if (anchor == "end") { anchorX = maxX; }
 
                         // the generator puts the em box's top at 0.5 * size: the baseline lies the ascent below it
                         float baseline = size * (0.5f - ascent(family));
-                        glyphs.Shift(x - anchorX, -y - baseline);
+                        glyphs.Shift(x - minX, -y - baseline);
                     }
                     Vectors = glyphs;
                 }

@@ -13,14 +13,6 @@ namespace PriraTor.SvgParser
     {
         private XmlReader reader;
 
-        /// <summary>
-        /// How deep use elements are being resolved; guards against a use that references itself.
-        /// </summary>
-        [ThreadStatic]
-        private static int depth;
-
-        private const int maximumDepth = 64;
-
         public Use(XmlReader reader, SvgNode node)
         {
             this.node = node;
@@ -47,8 +39,6 @@ namespace PriraTor.SvgParser
                                 }
                             case "x":
                             case "y":
-                            case "width":
-                            case "height":
                             case "transform": attributes.Add(reader.LocalName, reader.Value); break;
                             case "id":
                                 {
@@ -83,19 +73,7 @@ namespace PriraTor.SvgParser
                     SvgNode referenced = PointerDict.get(id);
                     if (referenced != null && referenced.shape != null)
                     {
-                        if (depth >= maximumDepth)
-                        {
-                            throw new SvgException(String.Format("the use of \"#{0}\" references itself.", id));
-                        }
-                        depth++;
-                        try
-                        {
-                            Vectors = render(referenced);
-                        }
-                        finally
-                        {
-                            depth--;
-                        }
+                        Vectors = render(referenced);
                     }
                 }
 
@@ -116,7 +94,6 @@ namespace PriraTor.SvgParser
             }
             catch (Exception e)
             {
-                if (depth > 0 && e is SvgException) { throw; }    // a use inside a referenced element: the outermost one reports
                 throw new SvgException(String.Format("Use.Parse(): {0}", e.Message));
             }
         }
