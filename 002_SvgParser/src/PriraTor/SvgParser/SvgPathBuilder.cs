@@ -98,19 +98,11 @@ namespace PriraTor.SvgParser
                             break;
                         }
                     case 'C':
-                        {
-                            PointF control1 = offset(origin, reader.Number(), reader.Number());
-                            PointF control2 = offset(origin, reader.Number(), reader.Number());
-                            PointF end = offset(origin, reader.Number(), reader.Number());
-                            list.Add(new SvgCubicCurveSegment(mm(current), mm(control1), mm(control2), mm(end), segments));
-                            lastCubicControl = control2;
-                            current = end;
-                            break;
-                        }
                     case 'S':
                         {
-                            // the first control point mirrors the previous curve's second one, or is the current point
-                            PointF control1 = "CcSs".IndexOf(previous) >= 0 ? reflect(lastCubicControl, current) : current;
+                            // S: the first control point mirrors the previous curve's second one, or is the current point
+                            PointF control1 = Char.ToUpperInvariant(command) == 'C' ? offset(origin, reader.Number(), reader.Number())
+                                : "CcSs".IndexOf(previous) >= 0 ? reflect(lastCubicControl, current) : current;
                             PointF control2 = offset(origin, reader.Number(), reader.Number());
                             PointF end = offset(origin, reader.Number(), reader.Number());
                             list.Add(new SvgCubicCurveSegment(mm(current), mm(control1), mm(control2), mm(end), segments));
@@ -119,17 +111,10 @@ namespace PriraTor.SvgParser
                             break;
                         }
                     case 'Q':
-                        {
-                            PointF control = offset(origin, reader.Number(), reader.Number());
-                            PointF end = offset(origin, reader.Number(), reader.Number());
-                            list.Add(new SvgQuadraticCurveSegment(mm(current), mm(control), mm(end), segments));
-                            lastQuadraticControl = control;
-                            current = end;
-                            break;
-                        }
                     case 'T':
                         {
-                            PointF control = "QqTt".IndexOf(previous) >= 0 ? reflect(lastQuadraticControl, current) : current;
+                            PointF control = Char.ToUpperInvariant(command) == 'Q' ? offset(origin, reader.Number(), reader.Number())
+                                : "QqTt".IndexOf(previous) >= 0 ? reflect(lastQuadraticControl, current) : current;
                             PointF end = offset(origin, reader.Number(), reader.Number());
                             list.Add(new SvgQuadraticCurveSegment(mm(current), mm(control), mm(end), segments));
                             lastQuadraticControl = control;
