@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void HpglSquareGivesItsVectorsInMillimetres()
         {
-            string file = Path.Combine(Path.GetTempPath(), "square_test.plt");
+            string file = "square_test.plt"; // relative to the current folder, not to the work folder Hpgl2Gcx.exe runs in
             File.WriteAllText(file, "IN;SP1;PU0,0;PD400,0,400,400,0,400,0,0;PU;");
             VectorList square = new VectorList(new HpglProperties { FileName = file });
             Assert.Equal(4, square.Count);

@@ -516,7 +516,7 @@ namespace PriraTor
             try
             {
                 string prog = System.IO.Path.Combine(SupportFilesPath(), "Hpgl2Gcx.exe");
-                string args = @"-c=vector_cmds.def -hpgl=" + @"""" + EscapeArgument(properties.FileName) + @"""";
+                string args = @"-c=vector_cmds.def -hpgl=" + @"""" + EscapeArgument(System.IO.Path.GetFullPath(properties.FileName)) + @"""";
                 string working_dir = DataFilesPath();
                 string stdout = string.Empty;
                 vectors = new List<Vector>();
