@@ -196,6 +196,34 @@ namespace Tests
                 if (k <= 8) Assert.Equal((1u << (10 - k)) - 1, r.PixelArray[0]);
                 else Assert.True(r.PixelArray[0] <= 1);
             }
+
+            // The first row lies on the bottom edge (100 + 0.000001 is 100 in float): the side edges bound it, the bottom edge adds nothing.
+            VectorList box = Vl(V(0, 100, 10, 100), V(10, 100, 10, 104), V(10, 104, 0, 104), V(0, 104, 0, 100));
+            RasterList boxRows = new RasterList(new FillProperties { OriginalVectorList = box }, box, 0, 1);
+            Assert.Equal(11u, boxRows.m_rasters[0].NPixels);
+            Assert.All(boxRows.m_rasters.Take(5), r => Assert.Equal(0x7FFu, r.PixelArray[0]));
+        }
+
+        // G7: a raster holds a bit a pixel, from the lowest bit of the first word; copies and clones hold their own pixels.
+        [Fact]
+        public void RasterPixelsAreBitsThatCopiesAndClonesOwn()
+        {
+            Raster odd = new Raster(new Point(), 34, 0.5f, Enumerable.Range(0, 34).Select(i => (char)(i % 2)).ToArray());
+            Assert.Equal(new[] { 0xAAAAAAAAu, 2u }, odd.PixelArray);
+            Raster full = new Raster(new Point(), 34, 0.5f);
+            full.Fill();
+            Assert.Equal(new[] { 0xFFFFFFFFu, 3u }, full.PixelArray);
+            Raster set = new Raster();
+            set.Set(full);
+            Assert.Equal(full.PixelArray, set.PixelArray);
+
+            Raster copy = new Raster(odd), clone = (Raster)odd.Clone();
+            Assert.True(copy.Equals(odd));
+            Assert.False(full.Equals(odd));
+            copy.PixelArray[1] = 0;
+            clone.PixelArray[0] = 0;
+            Assert.False(copy.Equals(odd));
+            Assert.Equal(new[] { 0xAAAAAAAAu, 2u }, odd.PixelArray);
         }
 
         // G8
@@ -216,6 +244,27 @@ namespace Tests
                 float px = 20f / v.EncodedColumns, py = 10f / v.EncodedRows;
                 Assert.All(ends, e => { Near(0, OffGrid(e.X + 10, px)); Near(0, OffGrid(e.Y + 5, py)); });
             }
+        }
+
+        // G8: outlines are offset by the beam's radius on every side, also where a side is split into collinear pieces;
+        // a second run keeps the width asked for, and the font's name reads back as set.
+        [Fact]
+        public void BeamCompensationOffsetsEverySideAndRunsAgainAlike()
+        {
+            TextPolylineGeneratorBarcode gen = new TextPolylineGeneratorBarcode { Width = 20, WidthPercent = 50, Height = 10, BeamDiameter = 2,
+                FillShape = false, Compensation = TextPolylineGeneratorBarcode.BeamCompensation.Outside, FontName = "DejaVu Serif" };
+            gen.FontName = gen.FontName;
+            Assert.Equal("DejaVu Serif", gen.FontName);
+            List<System.Drawing.PointF[]> square = new List<System.Drawing.PointF[]> { new[] {
+                new System.Drawing.PointF(0, 0), new System.Drawing.PointF(5, 0), new System.Drawing.PointF(10, 0), new System.Drawing.PointF(10, 10), new System.Drawing.PointF(0, 10) } };
+            gen.GenerateShape(square);
+            gen.GenerateShape(square);
+            System.Drawing.PointF[] outline = gen.PolyLine[0];
+            float left = outline.Min(q => q.X), right = outline.Max(q => q.X), bottom = outline.Min(q => q.Y), top = outline.Max(q => q.Y);
+            Near(12, right - left);
+            Near(12, top - bottom);
+            Assert.All(outline, q => Assert.True(Math.Abs(q.X - left) < Tol || Math.Abs(q.X - right) < Tol || Math.Abs(q.Y - bottom) < Tol || Math.Abs(q.Y - top) < Tol,
+                FormattableString.Invariant($"({q.X}, {q.Y}) is on no side")));
         }
 
         // G8: an inverted DataMatrix outlines the light modules, which leave out the left column and the bottom row.
@@ -293,6 +342,18 @@ namespace Tests
             Near(12, ends.Max(e => e.X) - ends.Min(e => e.X), 0.05f);
             Near(0, ends.Max(e => e.X) + ends.Min(e => e.X), 0.01f);
             Near(10 * 1493f / 2048, ends.Max(e => e.Y) - ends.Min(e => e.Y), 0.2f);
+
+            // The generator keeps Width as set: a second run gives the same width, new text its own; the font's name reads back as set.
+            TextPolylineGenerator gen = new TextPolylineGenerator { FontName = "DejaVu Serif", Text = "AB", Height = 10, WidthPercent = 50 };
+            gen.FontName = gen.FontName;
+            Assert.Equal("DejaVu Serif", gen.FontName);
+            gen.GenerateShape();
+            float first = gen.MaxExtent.X - gen.MinExtent.X;
+            gen.GenerateShape();
+            Near(first, gen.MaxExtent.X - gen.MinExtent.X);
+            gen.Text = "ABAB";
+            gen.GenerateShape();
+            Assert.True(gen.MaxExtent.X - gen.MinExtent.X > 1.8f * first);
         }
 
         // G11: LINE, closed LWPOLYLINE at elevation 2, ARC 270 -> 0 degrees (a quarter: 16 segments), CIRCLE (64), POINT.

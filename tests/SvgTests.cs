@@ -4,8 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Path = System.IO.Path;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace Tests
@@ -45,6 +47,26 @@ namespace Tests
             List<Point> ellipse = Ends(v).Where(p => p.X > 13 && p.X < 27 && p.Y < -76 && p.Y > -84).ToList();
             Assert.True(ellipse.Count > 8);
             Assert.All(ellipse, p => Assert.Equal(1, Math.Pow((p.X - 20) / 6, 2) + Math.Pow((p.Y + 80) / 3, 2), 2));
+
+            // Points read the same under a locale whose decimal separator is a comma.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { v = ParseFile(Frame + "<polyline points=\"37.795,340.155 75.59,340.155\"/><polygon points=\"340.155,377.95 377.95,377.95 377.95,340.155\"/>"); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+            AssertHas(v, 10, -90, 20, -90);
+            AssertHas(v, 90, -100, 100, -100);
+            AssertHas(v, 100, -100, 100, -90);
+        }
+
+        [Fact]
+        public void TenThousandElementsParse()
+        {
+            StringBuilder lines = new StringBuilder(Frame);
+            for (int i = 0; i < 10000; i++)
+                lines.Append("<line x1=\"0\" y1=\"0\" x2=\"" + (i % 100) + "\" y2=\"37.795\"/>");
+            List<Vector> v = ParseFile(lines.ToString());
+            Assert.Equal(10004, v.Count);
+            AssertHas(v, 0, 0, 99 / 3.7795f, -10);
         }
 
         [Fact]

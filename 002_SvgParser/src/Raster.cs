@@ -23,6 +23,7 @@ namespace PriraTor
             m_pitch = r.Pitch;
             m_length = m_pitch * (m_n_pixels - 1);
             m_n_words = (m_n_pixels % 32 == 0 ? m_n_pixels / 32 : (m_n_pixels / 32) + 1);
+            m_pixels_binary = (UInt32[])r.PixelArray?.Clone();
         }
         public Raster(Point center, UInt32 n_pixels, float pitch)
         {
@@ -50,8 +51,9 @@ namespace PriraTor
             m_length = m_pitch * (m_n_pixels - 1);
             if ((UInt32)m_n_pixels != (UInt32)pixel_array.Length)
                 throw new LibraryException("Raster pixel count error:\n");
+            m_pixels_binary = new UInt32[m_n_words];
             for (int i = 0; i < pixel_array.Length; i++)
-                m_pixels_binary[i] = (pixel_array[i] == 0 ? '0' : '1');
+                m_pixels_binary[i / 32] |= (pixel_array[i] == 0 ? 0U : 1U) << (i % 32);
         }
         public void Set(Raster r)
         {
@@ -60,13 +62,15 @@ namespace PriraTor
             m_n_words = (m_n_pixels % 32 == 0 ? m_n_pixels / 32 : (m_n_pixels / 32) + 1);
             m_pitch = r.m_pitch;
             m_length = m_pitch * (m_n_pixels - 1);
+            m_pixels_binary = new UInt32[r.PixelArray.Length];
             for (int i = 0; i < r.PixelArray.Length; i++)
                 m_pixels_binary[i]= r.PixelArray[i];
         }
         public void Fill()
         {
+            m_pixels_binary = new UInt32[m_n_words];
             for (int i = 0; i < m_n_pixels; i++)
-                m_pixels_binary[i] = '1';
+                m_pixels_binary[i / 32] |= 1U << (i % 32);
         }
         public void Fill(UInt32[] pixel_array, UInt32 n_pixels)
         {
@@ -105,7 +109,7 @@ namespace PriraTor
                 return new Raster(
                 new Point(Center.X, Center.Y, Center.Z),
                 NPixels,
-                Pitch, PixelArray
+                Pitch, (UInt32[])PixelArray?.Clone()
                         );
             }
             catch (Exception ex)
@@ -125,7 +129,7 @@ namespace PriraTor
                 return false;
             if (m_pitch != raster.Pitch)
                 return false;
-            for (int i = 0; i < raster.Length; i++)
+            for (int i = 0; i < m_n_words; i++)
             {
                 if (m_pixels_binary[i] != raster.PixelArray[i])
                     return false;

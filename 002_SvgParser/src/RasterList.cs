@@ -84,7 +84,7 @@ namespace PriraTor
             while(yP <= yL+pitch) {
                 List<float> iSections = new List<float>();
                 foreach(Vector v in vl.vectors) {
-                    if (v.Start.Y <= yP && v.End.Y >= yP || v.Start.Y >= yP && v.End.Y <= yP)
+                    if (v.Start.Y != v.End.Y && (v.Start.Y <= yP && v.End.Y >= yP || v.Start.Y >= yP && v.End.Y <= yP))
                     {
                         if(v.Start.X == v.End.X){
                             iSections.Add(v.Start.X);

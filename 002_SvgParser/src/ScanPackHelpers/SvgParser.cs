@@ -109,7 +109,7 @@ namespace PriraTor.SvgParser
         /// <param name="parent">The SVG parent element / root node.</param>
         private static void readSVG(System.Xml.XmlReader reader, SvgNode parent)
         {
-            if (reader.Read())
+            while (reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element)
                 {
@@ -244,7 +244,6 @@ namespace PriraTor.SvgParser
                             }
                     }
                 }
-                readSVG(reader, parent);
             }
         }
 

@@ -57,7 +57,7 @@ namespace PriraTor
         {
             get
             {
-                return fontFamily.ToString();
+                return fontFamily.Name;
             }
             set
             {
@@ -213,11 +213,9 @@ namespace PriraTor
 
             var boundingBox = graphicsPath.GetBounds();
 
-            if (Width == 0.0)
-                Width = boundingBox.Width;
-            Width *= WidthPercent / 100.0;
+            double width = (Width == 0.0 ? boundingBox.Width : Width) * WidthPercent / 100.0;
             m.Reset();
-            m.Scale(System.Convert.ToSingle(Width) / boundingBox.Width, 1f);
+            m.Scale(System.Convert.ToSingle(width) / boundingBox.Width, 1f);
             graphicsPath.Transform(m);
             if(generatePolyLines)
                 GeneratePolyLinesFromPath();
@@ -335,9 +333,9 @@ namespace PriraTor
                     {
                         comp_points[ii - 1].X = rslt.X;
                         comp_points[ii - 1].Y = rslt.Y;
-                        comp_points[ii].X = point2.X;
-                        comp_points[ii].Y = point2.Y;
                     }
+                    comp_points[ii].X = point2.X;
+                    comp_points[ii].Y = point2.Y;
                 }
                 else
                 {

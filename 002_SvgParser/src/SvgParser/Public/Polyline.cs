@@ -62,7 +62,7 @@ namespace PriraTor.SvgParser
                     string thisNum = thisMatch.ToString();
                     if (!String.IsNullOrEmpty(thisNum))
                     {
-                        float unitPx = Convert.ToSingle(thisNum) / 3.7795f;
+                        float unitPx = Convert.ToSingle(thisNum, System.Globalization.CultureInfo.InvariantCulture) / 3.7795f;
                         if (p.Count < 4)
                         {
                             p.Add(unitPx);

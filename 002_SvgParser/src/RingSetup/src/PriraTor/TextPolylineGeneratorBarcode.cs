@@ -79,7 +79,7 @@ namespace PriraTor
 
         public string FontName
         {
-            get { return fontFamily.ToString(); }
+            get { return fontFamily.Name; }
             set
             {
                 try
@@ -265,9 +265,9 @@ namespace PriraTor
                     {
                         pResult[i - 1].X = pt.X;
                         pResult[i - 1].Y = pt.Y;
-                        pResult[i].X = pB.X;
-                        pResult[i].Y = pB.Y;
                     }
+                    pResult[i].X = pB.X;
+                    pResult[i].Y = pB.Y;
                 }
                 else
                 {
@@ -397,13 +397,11 @@ namespace PriraTor
                 matrix.Scale(Convert.ToSingle(Width / graphicsPath.GetBounds().Width), Convert.ToSingle(Height));
             graphicsPath.Transform(matrix);
             bounds2 = graphicsPath.GetBounds();
-            if (Width == 0)
-                Width = bounds2.Width;
-            Width *= WidthPercent / 100.0;
+            double width = (Width == 0 ? bounds2.Width : Width) * WidthPercent / 100.0;
 
             // squash to fit width
             matrix.Reset();
-            matrix.Scale(Convert.ToSingle(Width) / bounds2.Width, 1);
+            matrix.Scale(Convert.ToSingle(width) / bounds2.Width, 1);
             graphicsPath.Transform(matrix);
 
             // get path data
