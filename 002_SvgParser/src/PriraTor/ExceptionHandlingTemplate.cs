@@ -2,11 +2,11 @@ using System;
 
 namespace PriraTor
 {
-    class Xxxxx
+    class ExceptionHandlingTemplate
     {
         private bool a_specific_error_was_detected = true;
 
-        public Xxxxx()
+        public ExceptionHandlingTemplate()
         {
 
             try
