@@ -102,10 +102,10 @@ namespace ScanPackHelper
          _end = new Point_3D (x1, y1, z1);
       }
 
-      public void Add (Point_3D num)
+      public void Add (Point_3D offset)
       {
-         _start = new Point_3D (_start.X + num.X, _start.Y + num.Y, 0);
-         _end = new Point_3D (_end.X + num.X, _end.Y + num.Y, 0);
+         _start = new Point_3D (_start.X + offset.X, _start.Y + offset.Y, 0);
+         _end = new Point_3D (_end.X + offset.X, _end.Y + offset.Y, 0);
       }
 
       public Point_3D MidPoint ()

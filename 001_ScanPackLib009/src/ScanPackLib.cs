@@ -1235,7 +1235,7 @@ namespace ScanPackHelper
         [DllImport("ScanPack.dll", CharSet = CharSet.Ansi)]
         public static extern UInt32 spk_get_sync_domain_descriptor(
             UInt32 syncDomain,
-            ref SyncDomainDescriptor xxx);
+            ref SyncDomainDescriptor pSyncDomainDescriptor);
 
         /**------------------------------------------------------------------
          * Returns a list of all system descriptors. Platform is the unique
@@ -1690,10 +1690,10 @@ namespace ScanPackHelper
              UInt32 maxPath);
 
         [DllImport("version.dll", CharSet = CharSet.Unicode)]
-        public static extern UInt32 GetFileVersionInfoSizeW(string filePath, ref UInt32 fpandle);
+        public static extern UInt32 GetFileVersionInfoSizeW(string filePath, ref UInt32 handle);
 
         [DllImport("version.dll", CharSet = CharSet.Unicode)]
-        public static extern UInt32 GetFileVersionInfoW(string filePath, UInt32 fpandle, UInt32 Size, UInt32[] VersionInfo);
+        public static extern UInt32 GetFileVersionInfoW(string filePath, UInt32 handle, UInt32 Size, UInt32[] VersionInfo);
 
 
         /**------------------------------------------------------------
@@ -2083,8 +2083,8 @@ namespace ScanPackHelper
             IntPtr handle = GetModuleHandleW("ScanPack.dll");
             UInt32 maxPath = 260;   // maximum allowed path size in Win32
             char[] fileName = new char[maxPath];
-            UInt32 found_path = GetModuleFileNameW(handle, fileName, maxPath);
-            return new string(fileName, 0, (int)found_path);
+            UInt32 pathLength = GetModuleFileNameW(handle, fileName, maxPath);
+            return new string(fileName, 0, (int)pathLength);
         }
 
     }  // class ScanPackLib

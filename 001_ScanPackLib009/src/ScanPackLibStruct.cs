@@ -46,7 +46,7 @@ namespace ScanPackHelper
             ROTARY_SEL_GP1 = 0x00000020
         };
 
-        public enum COORDINATI0N_FLAGS : int
+        public enum COORDINATION_FLAGS : int
         {
             WAIT_INVIEW_X = 0x00010000,
             WAIT_INVIEW_Y = 0x00020000,
@@ -63,7 +63,7 @@ namespace ScanPackHelper
             AUTO_RESET_TRACK = 0x00000080
         };
 
-        public enum COORDINATI0N_MODE : int
+        public enum COORDINATION_MODE : int
         {
             COORDINATION_OFF = 0,
             STAGE_TRACKING = 1,
