@@ -62,10 +62,10 @@ namespace PriraTor.SvgParser
                     string thisNum = thisMatch.ToString();
                     if (!String.IsNullOrEmpty(thisNum))
                     {
-                        float unitPx = Convert.ToSingle(thisNum, System.Globalization.CultureInfo.InvariantCulture) / 3.7795f;
+                        float valueMm = Convert.ToSingle(thisNum, System.Globalization.CultureInfo.InvariantCulture) / PxPerMm;
                         if (p.Count < 4)
                         {
-                            p.Add(unitPx);
+                            p.Add(valueMm);
                         }
                         else
                         {
@@ -74,13 +74,13 @@ namespace PriraTor.SvgParser
                             p = new List<float>(4);
                             p.Add(vec.End.X);
                             p.Add(-vec.End.Y);
-                            p.Add(unitPx);
+                            p.Add(valueMm);
                         }
                     }
                 }
 
-                Vector v2 = new Vector(p.ElementAt(0), -p.ElementAt(1), p.ElementAt(2), -p.ElementAt(3));
-                Vectors.Append(v2);
+                Vector lastVector = new Vector(p.ElementAt(0), -p.ElementAt(1), p.ElementAt(2), -p.ElementAt(3));
+                Vectors.Append(lastVector);
 
                 if (attributes.ContainsKey("transform"))
                 {

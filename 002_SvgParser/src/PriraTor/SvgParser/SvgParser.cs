@@ -83,11 +83,11 @@ namespace PriraTor.SvgParser
                 readSVG(reader, root);
                 getVectors(root);
                 PointerDict.newDict();
-                VectorList output = new VectorList(new ExtentProperties(root.shape.Vectors, 2));
+                VectorList extent = new VectorList(new ExtentProperties(root.shape.Vectors, 2));
                 
                 // The shape is centered in the middle of Bbox
-                float yshift = Math.Abs(output.Center.Y);
-                float xshift = Math.Abs(output.Center.X);
+                float yshift = Math.Abs(extent.Center.Y);
+                float xshift = Math.Abs(extent.Center.X);
 
                 root.shape.Vectors.Shift(-xshift, yshift);
                 return root.shape.Vectors;
@@ -254,11 +254,11 @@ namespace PriraTor.SvgParser
         internal static void getVectors(SvgNode root)
         {
             if (root == null) { return; }
-            int Childcount = 0;
+            int childIndex = 0;
             while (root.Children != null)
             {
-                if (Childcount >= root.Children.Count) { break; }
-                SvgNode child = root.Children.ElementAt(Childcount++);
+                if (childIndex >= root.Children.Count) { break; }
+                SvgNode child = root.Children.ElementAt(childIndex++);
                 getVectors(child);
                 child.shape.Parse();
 

@@ -59,8 +59,7 @@ namespace PriraTor.SvgParser
             float D = B * B - 4.0f * A * C;
             float Sac = (float)(2.0 * Math.Sqrt(A * C));
 
-            float res = (float)((Sabc * A2B - D * Math.Log(A2B + Sabc) - (B * Sac - D * Math.Log(B + Sac))) / (8.0 * Math.Pow(A, 1.5)));
-            return res;
+            return (float)((Sabc * A2B - D * Math.Log(A2B + Sabc) - (B * Sac - D * Math.Log(B + Sac))) / (8.0 * Math.Pow(A, 1.5)));
         }
     }
 }
