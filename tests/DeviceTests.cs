@@ -74,9 +74,9 @@ namespace Tests
         public void WobbleAndRasterParametersReadBack()
         {
             WobbleParameters w = new WobbleParameters(sdh);
-            w.Type = 1; w.Frequency = 500f; w.Amplitude = 0.2f; w.TimeDelay = 3f; w.LaserOffsetAdj = 4f; w.LaseLaserForwardAdjrEdgeAdj = 5f; w.LaserEdgeAdj = 6f;
+            w.Type = 1; w.Frequency = 500f; w.Amplitude = 0.2f; w.TimeDelay = 3f; w.LaserOffsetAdj = 4f; w.LaserForwardAdj = 5f; w.LaserEdgeAdj = 6f;
             Assert.Equal(new object[] { 1, 500f, 0.2f, 3f, 4f, 5f, 6f },
-                new object[] { w.Type, w.Frequency, w.Amplitude, w.TimeDelay, w.LaserOffsetAdj, w.LaseLaserForwardAdjrEdgeAdj, w.LaserEdgeAdj });
+                new object[] { w.Type, w.Frequency, w.Amplitude, w.TimeDelay, w.LaserOffsetAdj, w.LaserForwardAdj, w.LaserEdgeAdj });
 
             RasterParameters r = new RasterParameters(sdh);
             r.PixelPitch = 0.05f; r.LinkRate = 9f; r.LinkSettleTc = 2f; r.Replication = 3; r.PulseWidth = 4f; r.Mode = 1; r.PixelFreq = 20f; r.PixelCount = 640;

@@ -11,7 +11,6 @@ using ZXing.Common;
 
 using devDept.Eyeshot.Entities;
 using PriraTor;
-using PriraTor.Exceptions;
 
 using devDept.Geometry;
 
@@ -606,7 +605,7 @@ namespace PriraTor
 
         #region Handle_Barcodes
 
-        private ZXing.BarcodeFormat BarcodeTypeToZing(Gen2BarcodeType barcode_type)
+        private ZXing.BarcodeFormat BarcodeTypeToZXing(Gen2BarcodeType barcode_type)
         {
             switch (barcode_type)
                 {
@@ -797,7 +796,7 @@ namespace PriraTor
                 hints.Add(ZXing.EncodeHintType.DATA_MATRIX_SHAPE, SymbolShapeHint.FORCE_SQUARE);
             }
 
-            ZXing.BarcodeFormat barcode_format = BarcodeTypeToZing(barcode_type);
+            ZXing.BarcodeFormat barcode_format = BarcodeTypeToZXing(barcode_type);
 
             BitMatrix bitMatrix = new MultiFormatWriter().encode(text, barcode_format, 1, 1, hints);
 

@@ -592,7 +592,7 @@ namespace PriraTor
             }
         }
 
-        public float LaseLaserForwardAdjrEdgeAdj
+        public float LaserForwardAdj
         {
             get
             {
@@ -1100,9 +1100,7 @@ namespace PriraTor
                     if (rc != 0)
                         throw new LibraryException($"Error calling ScanPackLib.spk_get_sync_domain_status: {retCode}");
 
-                    OutputSignalBits outputSignalBits = 0;
-
-                    outputSignalBits = OutputSignalBits.ActiveBit | OutputSignalBits.ReadyBit | OutputSignalBits.ErrorBit;
+                    OutputSignalBits outputSignalBits = OutputSignalBits.ActiveBit | OutputSignalBits.ReadyBit | OutputSignalBits.ErrorBit;
 
                     return (OutputSignalBits)(port_f_value & (uint)outputSignalBits);
                 }
