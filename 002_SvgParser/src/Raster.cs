@@ -49,7 +49,7 @@ namespace PriraTor
             m_n_words = (m_n_pixels % 32 == 0 ? m_n_pixels / 32 : (m_n_pixels / 32) + 1);
             m_pitch = pitch;
             m_length = m_pitch * (m_n_pixels - 1);
-            if ((UInt32)m_n_pixels != (UInt32)pixel_array.Length)
+            if (m_n_pixels != (UInt32)pixel_array.Length)
                 throw new LibraryException("Raster pixel count error:\n");
             m_pixels_binary = new UInt32[m_n_words];
             for (int i = 0; i < pixel_array.Length; i++)
@@ -76,7 +76,7 @@ namespace PriraTor
         {
             m_n_pixels = n_pixels;
             m_n_words = (UInt32)pixel_array.Length;
-            m_pixels_binary = (UInt32[])pixel_array;
+            m_pixels_binary = pixel_array;
         }
 
         public Point Center

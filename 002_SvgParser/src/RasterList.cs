@@ -46,9 +46,9 @@ namespace PriraTor
         public RasterList(string imageFileName, int maxWidth, int maxHeight, bool invertColor, float rotate, float pitch)
         {
             m_rasters = new List<Raster>();
-            RastersFromBitmap rList = new RastersFromBitmap();
-            rList.SetBitmap(imageFileName);
-            Add(rList.ConvertBmp2Rasters(maxWidth, maxHeight, invertColor, rotate, pitch));
+            RastersFromBitmap rastersFromBitmap = new RastersFromBitmap();
+            rastersFromBitmap.SetBitmap(imageFileName);
+            Add(rastersFromBitmap.ConvertBmp2Rasters(maxWidth, maxHeight, invertColor, rotate, pitch));
         }
         public RasterList(FillProperties fill, VectorList vectors, float fillAngle, float pitch )
         {
@@ -80,7 +80,7 @@ namespace PriraTor
             float yP = yS + 0.000001f;
             int nX = (int)(((xL - xs) / pitch) + 1.999);
             float m = (nX - 1) / (xL - xs);
-            float delx = -(yL - yS) / 2;
+            float yOffset = -(yL - yS) / 2;
             while(yP <= yL+pitch) {
                 List<float> iSections = new List<float>();
                 foreach(Vector v in vl.vectors) {
@@ -96,20 +96,20 @@ namespace PriraTor
                 iSections.Sort();
                 List<float> iSectionsList = iSections.Distinct().ToList();
                 
-                bool bFlag = false;
+                bool insideShape = false;
                 int[] rasterOutput = new int[nX];
                 int xStart = 0;
                 foreach (float xSect in iSectionsList) {
-                    if (bFlag) {
+                    if (insideShape) {
                         int xEnd = (int)((xSect - xs) * m);
                         if (xEnd > xStart)
                             for (int i = xStart; i <= xEnd; i++)
                                 rasterOutput[i] = 1;
-                        bFlag = false;
+                        insideShape = false;
                     }
                     else {
                         xStart = (int)(((xSect - xs) * m) + 0.99);
-                        bFlag = true;
+                        insideShape = true;
                     }
                 }
                 UInt32[] rasterRow = new UInt32[(int)(.9999+(rasterOutput.Length / 32.0))];
@@ -119,7 +119,7 @@ namespace PriraTor
                 }
                 yP += pitch;
                 Raster raster = new Raster();
-                raster.Center = new Point(0.0f, yP - yS + delx, 0.0f);
+                raster.Center = new Point(0.0f, yP - yS + yOffset, 0.0f);
                 raster.Fill((uint[])rasterRow.Clone(), (uint)rasterOutput.Length);
                 Console.Write(raster.ToString());
                 Console.WriteLine();
@@ -142,9 +142,9 @@ namespace PriraTor
         }
         public void Image2Rasters(string imageFileName, int maxWidth, int maxHeight, bool invertColor, float rotate, float pitch)
         {
-            RastersFromBitmap rList = new RastersFromBitmap();
-            rList.SetBitmap(imageFileName);
-            Add(rList.ConvertBmp2Rasters(maxWidth, maxHeight, invertColor, rotate, pitch));
+            RastersFromBitmap rastersFromBitmap = new RastersFromBitmap();
+            rastersFromBitmap.SetBitmap(imageFileName);
+            Add(rastersFromBitmap.ConvertBmp2Rasters(maxWidth, maxHeight, invertColor, rotate, pitch));
         }
         public void ShowRastersConsole()
         {

@@ -182,7 +182,7 @@ namespace PriraTor
         public unsafe class FastBitmap
         {
             private Bitmap workingBitmap = null;
-            private int width = 0;
+            private int stride = 0;
             private BitmapData bitmapData = null;
             private Byte* pBase = null;
 
@@ -208,8 +208,8 @@ namespace PriraTor
             {
                 Rectangle bounds = new Rectangle(System.Drawing.Point.Empty, workingBitmap.Size);
 
-                width = (int)(bounds.Width * sizeof(PixelData));
-                if (width % 4 != 0) width = 4 * (width / 4 + 1);
+                stride = bounds.Width * sizeof(PixelData);
+                if (stride % 4 != 0) stride = 4 * (stride / 4 + 1);
                 //Lock Image
                 bitmapData = workingBitmap.LockBits(bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
                 pBase = (Byte*)bitmapData.Scan0.ToPointer();
@@ -217,7 +217,7 @@ namespace PriraTor
 
             public Color GetPixel(int x, int y)
             {
-                pixelData = (PixelData*)(pBase + y * width + x * sizeof(PixelData));
+                pixelData = (PixelData*)(pBase + y * stride + x * sizeof(PixelData));
                 return Color.FromArgb(pixelData->alpha, pixelData->red, pixelData->green, pixelData->blue);
             }
 
@@ -235,7 +235,7 @@ namespace PriraTor
 
             public void SetPixel(int x, int y, Color color)
             {
-                PixelData* data = (PixelData*)(pBase + y * width + x * sizeof(PixelData));
+                PixelData* data = (PixelData*)(pBase + y * stride + x * sizeof(PixelData));
                 data->alpha = color.A;
                 data->red = color.R;
                 data->green = color.G;

@@ -119,9 +119,9 @@ namespace PriraTor
 
         public Point Scale(float b)
         {
-            float x = (float)(X * b);
-            float y = (float)(Y * b);
-            float z = (float)(Z * b);
+            float x = X * b;
+            float y = Y * b;
+            float z = Z * b;
             return new Point(x, y, z);
         }
 
@@ -135,9 +135,9 @@ namespace PriraTor
 
         internal static Point Scale(Point a, float b)
         {
-            float x = (float)(a.X * b);
-            float y = (float)(a.Y * b);
-            float z = (float)(a.Z * b);
+            float x = a.X * b;
+            float y = a.Y * b;
+            float z = a.Z * b;
             return new Point(x, y, z);
         }
 

@@ -307,10 +307,10 @@ namespace PriraTor
 			for (int i = 1; i < segments; i++)
 			{
 				double t = i / (double)segments;
-				float pixel = (float)((1f - t) * (1f - t) * start.X + 2.0f * (1f - t) * t * control.X + t * t * end.X);
-				float line = (float)((1f - t) * (1f - t) * start.Y + 2.0f * (1f - t) * t * control.Y + t * t * end.Y);
-                float level = (float)((1f - t) * (1f - t) * start.Z + 2.0f * (1f - t) * t * control.Z + t * t * end.Z);
-				points.Add(new Point(pixel, line, level));
+				float x = (float)((1f - t) * (1f - t) * start.X + 2.0f * (1f - t) * t * control.X + t * t * end.X);
+				float y = (float)((1f - t) * (1f - t) * start.Y + 2.0f * (1f - t) * t * control.Y + t * t * end.Y);
+                float z = (float)((1f - t) * (1f - t) * start.Z + 2.0f * (1f - t) * t * control.Z + t * t * end.Z);
+				points.Add(new Point(x, y, z));
 			}
 			points.Add((Point)end.Clone());
 			return points;
@@ -323,10 +323,10 @@ namespace PriraTor
             for (int i = 1; i < segments; i++)
             {
                 double t = i / (double)segments;
-                float pixel = (float)((1 - t) * (1 - t) * (1 - t) * start.X + 3.0f * (1f - t) * (1f - t) * t * control1.X + 3.0f * (1f - t) * t* t * control2.X + t * t * t * end.X);
-                float line  = (float)((1 - t) * (1 - t) * (1 - t) * start.Y + 3.0f * (1f - t) * (1f - t) * t * control1.Y + 3.0f * (1f - t) * t * t * control2.Y + t * t * t * end.Y);
-                float level = (float)((1 - t) * (1 - t) * (1 - t) * start.Z + 3.0f * (1f - t) * (1f - t) * t * control1.Z + 3.0f * (1f - t) * t * t * control2.Z + t * t * t * end.Z);
-                points.Add(new Point(pixel, line, level));
+                float x = (float)((1 - t) * (1 - t) * (1 - t) * start.X + 3.0f * (1f - t) * (1f - t) * t * control1.X + 3.0f * (1f - t) * t* t * control2.X + t * t * t * end.X);
+                float y = (float)((1 - t) * (1 - t) * (1 - t) * start.Y + 3.0f * (1f - t) * (1f - t) * t * control1.Y + 3.0f * (1f - t) * t * t * control2.Y + t * t * t * end.Y);
+                float z = (float)((1 - t) * (1 - t) * (1 - t) * start.Z + 3.0f * (1f - t) * (1f - t) * t * control1.Z + 3.0f * (1f - t) * t * t * control2.Z + t * t * t * end.Z);
+                points.Add(new Point(x, y, z));
             }
             points.Add((Point)end.Clone());
             return points;
@@ -545,24 +545,24 @@ namespace PriraTor
 				// fill shapes
 				var fill_type = GetFillType(false, fill);
 				var list_of_shapes = new List<PointF[]>();
-				var unclosed_shapes = new VectorList();
-				fill.OriginalVectorList.RemoveAnyUnclosedShapes(ref unclosed_shapes);
+				var closed_shapes = new VectorList();
+				fill.OriginalVectorList.RemoveAnyUnclosedShapes(ref closed_shapes);
 				if (must_rotate)
 				{
-					unclosed_shapes.Rotate(x_angle, 0.0f, 0.0f);
-					unclosed_shapes.Rotate(0.0f, -y_angle, 0.0f);
+					closed_shapes.Rotate(x_angle, 0.0f, 0.0f);
+					closed_shapes.Rotate(0.0f, -y_angle, 0.0f);
 				}
 				if (fill.Angle != 0.0)
 				{
-					unclosed_shapes.Rotate(-fill.Angle);
+					closed_shapes.Rotate(-fill.Angle);
 				}
-				list_of_shapes = unclosed_shapes.ToListOfArraysOfPointfs();
+				list_of_shapes = closed_shapes.ToListOfArraysOfPointfs();
 				WeldShapesBase shapes = new WeldShapesBase();
 				List<PointF[]> fill_points = shapes.FillShapesWithLines(list_of_shapes, (float)Gen2Math.Rad2Deg(fill.Angle), fill.Spacing, fill.BeamDiameter, fill_type);
 				ToPointList(ref fill_points);
 				if (must_rotate)
 				{
-					Shift(0.0f, 0.0f, unclosed_shapes.vectors[0].Start.Z);
+					Shift(0.0f, 0.0f, closed_shapes.vectors[0].Start.Z);
 				}
 				if (fill.Angle != 0.0)
 				{
@@ -903,16 +903,16 @@ namespace PriraTor
 			try
 			{
 				PointList point_list_new   = new PointList(points);
-				PointList point_list_empty = new PointList();
+				PointList kept_points = new PointList();
 				for (int i = 0; i < point_list_new.Count; i++)
 				{
 					if (points.ElementAt(i).X > X)
 					{
-						point_list_empty.Append(points.ElementAt(i));
+						kept_points.Append(points.ElementAt(i));
 					}
 				}
 				points = new List<Point>();
-				points = point_list_empty.points;
+				points = kept_points.points;
 			}
             catch (Exception exception)
             {
@@ -928,16 +928,16 @@ namespace PriraTor
 			try
 			{
 				PointList point_list_new   = new PointList(points);
-				PointList point_list_empty = new PointList();
+				PointList kept_points = new PointList();
 				for (int i = 0; i < point_list_new.Count; i++)
 				{
 					if (points.ElementAt(i).Y > Y)
 					{
-						point_list_empty.Append(points.ElementAt(i));
+						kept_points.Append(points.ElementAt(i));
 					}
 				}
 				points = new List<Point>();
-				points = point_list_empty.points;
+				points = kept_points.points;
 			}
             catch (Exception exception)
             {
@@ -953,16 +953,16 @@ namespace PriraTor
 			try
 			{
 				PointList point_list_new   = new PointList(points);
-				PointList point_list_empty = new PointList();
+				PointList kept_points = new PointList();
 				for (int i = 0; i < point_list_new.Count; i++)
 				{
 					if (points.ElementAt(i).Z > Z)
 					{
-						point_list_empty.Append(points.ElementAt(i));
+						kept_points.Append(points.ElementAt(i));
 					}
 				}
 				points = new List<Point>();
-				points = point_list_empty.points;
+				points = kept_points.points;
 			}
             catch (Exception exception)
             {
@@ -1023,16 +1023,16 @@ namespace PriraTor
 			try
 			{
 				PointList point_list_new   = new PointList(points);
-				PointList point_list_empty = new PointList();
+				PointList kept_points = new PointList();
 				for (int i = 0; i < point_list_new.Count; i++)
 				{
 					if (points.ElementAt(i).X < X)
 					{
-						point_list_empty.Append(points.ElementAt(i));
+						kept_points.Append(points.ElementAt(i));
 					}
 				}
 				points = new List<Point>();
-				points = point_list_empty.points;
+				points = kept_points.points;
 			}
             catch (Exception exception)
             {
@@ -1048,16 +1048,16 @@ namespace PriraTor
 			try
 			{
 				PointList point_list_new   = new PointList(points);
-				PointList point_list_empty = new PointList();
+				PointList kept_points = new PointList();
 				for (int i = 0; i < point_list_new.Count; i++)
 				{
 					if (points.ElementAt(i).Y < Y)
 					{
-						point_list_empty.Append(points.ElementAt(i));
+						kept_points.Append(points.ElementAt(i));
 					}
 				}
 				points = new List<Point>();
-				points = point_list_empty.points;
+				points = kept_points.points;
 			}
             catch (Exception exception)
             {
@@ -1073,16 +1073,16 @@ namespace PriraTor
 			try
 			{
 				PointList point_list_new   = new PointList(points);
-				PointList point_list_empty = new PointList();
+				PointList kept_points = new PointList();
 				for (int i = 0; i < point_list_new.Count; i++)
 				{
 					if (points.ElementAt(i).Z < Z)
 					{
-						point_list_empty.Append(points.ElementAt(i));
+						kept_points.Append(points.ElementAt(i));
 					}
 				}
 				points = new List<Point>();
-				points = point_list_empty.points;
+				points = kept_points.points;
 			}
             catch (Exception exception)
             {
@@ -1257,12 +1257,12 @@ namespace PriraTor
 					 float theta, phi;
 					if (wrap_type == WrapType.Gall)
 					{
-					 	theta = (float)(x / r);
+					 	theta = x / r;
 					 	phi = (float)(System.Math.PI / 2.0 - y / r);
 					}
 					else if (wrap_type == WrapType.Mercator)
 					{
-						theta = (float)(x / r);
+						theta = x / r;
 						phi = (float)(-2.0 * Math.Atan(Math.Exp(y/r)) + Math.PI);
 					}
 					else if (wrap_type == WrapType.Isotropic)
@@ -1404,7 +1404,7 @@ namespace PriraTor
             points = new List<Point>();
             for (int i = 0; i < list_of_polygons.Count; i++)
             {
-                PointF[] pointfs = (PointF[])list_of_polygons[i];
+                PointF[] pointfs = list_of_polygons[i];
                 int number_of_points = pointfs.GetLength(0);
                 for (int j = 0; j < number_of_points; j++)
                 {

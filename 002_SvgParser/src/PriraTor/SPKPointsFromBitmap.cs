@@ -215,7 +215,7 @@ namespace PriraTor
         public class FastBitmap
         {
             private Bitmap workingBitmap;
-            private int width;
+            private int stride;
             private BitmapData bitmapData;
             private unsafe byte* pBase = null;
             private unsafe PixelData* pixelData = null;
@@ -229,8 +229,8 @@ namespace PriraTor
             {
                 Rectangle bounds = new Rectangle(System.Drawing.Point.Empty, workingBitmap.Size);
 
-                width = bounds.Width * sizeof(PixelData);
-                if (width % 4 != 0) width = 4 * (width / 4 + 1);
+                stride = bounds.Width * sizeof(PixelData);
+                if (stride % 4 != 0) stride = 4 * (stride / 4 + 1);
 
                 //Lock Image
                 bitmapData = workingBitmap.LockBits(bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
@@ -252,7 +252,7 @@ namespace PriraTor
 
             public unsafe Color GetPixel(int x, int y)
             {
-                pixelData = (PixelData*)(pBase + y * width + x * sizeof(PixelData));
+                pixelData = (PixelData*)(pBase + y * stride + x * sizeof(PixelData));
                 return Color.FromArgb(pixelData->alpha, pixelData->red, pixelData->green, pixelData->blue);
             }
 
@@ -270,7 +270,7 @@ namespace PriraTor
 
             public unsafe void SetPixel(int x, int y, Color color)
             {
-                PixelData* data = (PixelData*)(pBase + y * width + x * sizeof(PixelData));
+                PixelData* data = (PixelData*)(pBase + y * stride + x * sizeof(PixelData));
                 data->alpha = color.A;
                 data->red = color.R;
                 data->green = color.G;

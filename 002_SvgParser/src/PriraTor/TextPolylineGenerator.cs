@@ -240,12 +240,12 @@ namespace PriraTor
             List<RectangleF> extents = new List<RectangleF>();
             if(graphicsPath != null && graphicsPath.PointCount > 0)
             {
-                GraphicsPathIterator I = new GraphicsPathIterator(graphicsPath);
+                GraphicsPathIterator iter = new GraphicsPathIterator(graphicsPath);
                 var markerPath = new GraphicsPath();
-                int startIndex = 9999;
-                while(startIndex != 0)
+                int pointCount = 9999;
+                while(pointCount != 0)
                 {
-                    startIndex = I.NextMarker(markerPath);
+                    pointCount = iter.NextMarker(markerPath);
                     var charExtent = markerPath.GetBounds();
                     markerPath.Reset();
                     extents.Add(charExtent);
@@ -281,7 +281,7 @@ namespace PriraTor
                             // ending at p2
                             //   0 -- 1 ......... BezierPoints+1 -- BezierPoints+2
                             // p1   p2                            p1'             p2'
-                            float t = 1.0f / ((float)BezierPoints + 1.0f);
+                            float t = 1.0f / (BezierPoints + 1.0f);
                             float t_increment = t;
                             for (int ti = 1; ti <= BezierPoints; ti++)
                             {
@@ -299,8 +299,7 @@ namespace PriraTor
                 {
                     if (Gen2Math.Distance(graphicsPath.PathPoints[i], polygon[0]) > 1e-07f)
                         polygon.Add(polygon[0]);
-                    var points = BeamCompensatePolygon(polygon);
-                    polyLine.Add(points);
+                    polyLine.Add(BeamCompensatePolygon(polygon));
                 }
             }
         }

@@ -113,13 +113,13 @@ namespace PriraTor
         {
             get
             {
-                var mnExtent = new PointF(float.MinValue, float.MinValue);
+                var maxExtent = new PointF(float.MinValue, float.MinValue);
 
                 if (polyLine.Count < 1)
                 {
                     RectangleF bounds = GraphicsPath.GetBounds();
-                    mnExtent.X = Math.Max(bounds.Left, bounds.Right);
-                    mnExtent.Y = Math.Max(bounds.Top, bounds.Bottom);
+                    maxExtent.X = Math.Max(bounds.Left, bounds.Right);
+                    maxExtent.Y = Math.Max(bounds.Top, bounds.Bottom);
                 }
                 else
                 {
@@ -127,15 +127,15 @@ namespace PriraTor
                     {
                         foreach (PointF pntF in paArray)
                         {
-                            if (pntF.X > mnExtent.X)
-                                mnExtent.X = pntF.X;
-                            if (pntF.Y > mnExtent.Y)
-                                mnExtent.Y = pntF.Y;
+                            if (pntF.X > maxExtent.X)
+                                maxExtent.X = pntF.X;
+                            if (pntF.Y > maxExtent.Y)
+                                maxExtent.Y = pntF.Y;
                         }
                     }
                 }
 
-                return mnExtent;
+                return maxExtent;
             }
         }
 
@@ -224,10 +224,10 @@ namespace PriraTor
                 var iter = new GraphicsPathIterator(graphicsPath);
                 var subPath = new GraphicsPath();
 
-                int marker = 9999;
-                while (marker != 0)
+                int pointCount = 9999;
+                while (pointCount != 0)
                 {
-                    marker = iter.NextMarker(subPath);
+                    pointCount = iter.NextMarker(subPath);
                     RectangleF subPathBounds = subPath.GetBounds();
                     subPath.Reset();
                     extents.Add(subPathBounds);
@@ -368,8 +368,7 @@ namespace PriraTor
                     // need to close loop
                     if (Gen2Math.Distance(graphicsPath.PathPoints[i], ppList[0]) > 0.0000001f)
                         ppList.Add(ppList[0]);
-                    PointF[] pArray = BeamCompensatePolygon(ppList);
-                    polyLine.Add(pArray);
+                    polyLine.Add(BeamCompensatePolygon(ppList));
                 }
             }
         }

@@ -269,7 +269,7 @@ namespace PriraTor
                     var curves = Surface.Section(surfaces, plane, stl.GapTolerance);
                     stl.curves = curves.Length;
 
-                    foreach (var curve in curves) { Entity entity = (Entity)curve; viewportLayout.Entities.Add((Entity)entity, sectionLayer);}
+                    foreach (var curve in curves) { Entity entity = (Entity)curve; viewportLayout.Entities.Add(entity, sectionLayer);}
                     
                     var welded_curves = Weld(curves, stl.GapTolerance);
                     ICurvesToVectors(welded_curves, vector_list, stl.GapTolerance);
@@ -287,7 +287,7 @@ namespace PriraTor
                     if (reader.Entities.Count() > 1)
                         throw new LibraryException(string.Format("{0} contains {1} entities", stl.FileName, reader.Entities.Count()));
 
-                    Entity entity = (Entity)reader.Entities.ElementAt(0);
+                    Entity entity = reader.Entities.ElementAt(0);
                     Mesh mesh = (Mesh)entity;
 
                     stl.min.X = (float)mesh.BoxMin.X;
@@ -301,7 +301,7 @@ namespace PriraTor
                     var curves = mesh.Section(plane, stl.GapTolerance);
                     stl.curves = curves.Length;
 
-                    foreach (var curve in curves) { entity = (Entity)curve; viewportLayout.Entities.Add((Entity)entity, sectionLayer); }
+                    foreach (var curve in curves) { entity = (Entity)curve; viewportLayout.Entities.Add(entity, sectionLayer); }
                     var welded_curves = Weld(curves, stl.GapTolerance);
                     ICurvesToVectors(welded_curves, vector_list, stl.GapTolerance);
                     if (vector_list != null) { stl.vectors = vector_list.vectors.Count; }
@@ -973,8 +973,8 @@ namespace PriraTor
                 List<Vector> list_of_split_vectors = new List<Vector>();
                 while (list_of_original_vectors.Count > 0)
                 {
-                    List<Vector> split_vector_listlist = SplitVector(list_of_original_vectors[0], max_length);
-                    list_of_split_vectors.AddRange(split_vector_listlist);
+                    List<Vector> split_vectors = SplitVector(list_of_original_vectors[0], max_length);
+                    list_of_split_vectors.AddRange(split_vectors);
                     list_of_original_vectors.RemoveAt(0);
                 }
                 vectors = list_of_split_vectors;
@@ -1003,9 +1003,9 @@ namespace PriraTor
             {
                 if (vectors.Count > 0)
                 {
-                    float fraction = vectors.First().Length;
-                    if (fraction == 0.0f) { fraction = 1.0f; }
-                    Point x = new Point(length * (vectors.First().End.X - vectors.First().Start.X) / fraction, length * (vectors.First().End.Y - vectors.First().Start.Y) / fraction, length * (vectors.First().End.Z - vectors.First().Start.Z) / fraction);
+                    float current_length = vectors.First().Length;
+                    if (current_length == 0.0f) { current_length = 1.0f; }
+                    Point x = new Point(length * (vectors.First().End.X - vectors.First().Start.X) / current_length, length * (vectors.First().End.Y - vectors.First().Start.Y) / current_length, length * (vectors.First().End.Z - vectors.First().Start.Z) / current_length);
                     vectors.First().Start.X -= x.X;
                     vectors.First().Start.Y -= x.Y;
                     vectors.First().Start.Z -= x.Z;
@@ -1019,9 +1019,9 @@ namespace PriraTor
             {
                 if (vectors.Count > 0)
                 {
-                    float fraction = vectors.Last().Length;
-                    if (fraction == 0.0f) { fraction = 1.0f; }
-                    Point x = new Point(length * (vectors.Last().End.X - vectors.Last().Start.X) / fraction, length * (vectors.Last().End.Y - vectors.Last().Start.Y) / fraction, length * (vectors.Last().End.Z - vectors.Last().Start.Z) / fraction);
+                    float current_length = vectors.Last().Length;
+                    if (current_length == 0.0f) { current_length = 1.0f; }
+                    Point x = new Point(length * (vectors.Last().End.X - vectors.Last().Start.X) / current_length, length * (vectors.Last().End.Y - vectors.Last().Start.Y) / current_length, length * (vectors.Last().End.Z - vectors.Last().Start.Z) / current_length);
                     vectors.Last().End.X += x.X;
                     vectors.Last().End.Y += x.Y;
                     vectors.Last().End.Z += x.Z;
@@ -1425,21 +1425,21 @@ namespace PriraTor
         {
             try
             {
-                bool done = true;
-                VectorList original_diamond = new VectorList(new DiagonalProperties(this, 3));
-                float fraction = original_diamond.Element(0).Length / 1e6f;
+                bool removed_any = true;
+                VectorList original_diagonal = new VectorList(new DiagonalProperties(this, 3));
+                float fraction = original_diagonal.Element(0).Length / 1e6f;
                 List<Vector> vectors_temp = vectors.Select(v => (Vector)v.Clone()).ToList();
                 checks = 0;
-                while (done == true)
+                while (removed_any == true)
                 {
-                    done = false;
+                    removed_any = false;
                     for (int s = 0; s < vectors_temp.Count; ++s)
                     {
                         if (VectorIsWellConnected(vectors_temp, s, fraction) == false)
                         {
                             vectors_temp.RemoveAt(s);
                             s--;
-                            done = true;
+                            removed_any = true;
                         }
                     }
                 }

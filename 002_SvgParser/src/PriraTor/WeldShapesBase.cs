@@ -109,7 +109,7 @@ namespace PriraTor
                     ((eFillType.VectorsUniDirectionalIsoGrid == FillOptions.FillType) || (eFillType.VectorsBiDirectionalIsoGrid == FillOptions.FillType)))
             {
                 FillOptions.FillPitchX = spacing * 0.99999f;
-                FillOptions.FillPitchY = (double)spacing * Math.Cos(3.14159265358979323846 / 6) * 0.99999f;
+                FillOptions.FillPitchY = spacing * Math.Cos(Math.PI / 6) * 0.99999f;
             }
 
             //check values
@@ -125,7 +125,7 @@ namespace PriraTor
             int number_of_lines = (int)(length / FillOptions.FillPitchY) + 1;
 
             //correct the number of lines if required
-            if (AlmostEqual((float)number_of_lines, (float)(length / FillOptions.FillPitchY) + 1, 0.000001f))
+            if (AlmostEqual(number_of_lines, (float)(length / FillOptions.FillPitchY) + 1, 0.000001f))
             {
                 number_of_lines--;
             }
@@ -360,7 +360,7 @@ namespace PriraTor
                             {
                                 PointF current = FillStart.point;
                                 PointF next = new PointF();
-                                float approximation_error = (float)(current.X - FillEnd.point.X) / 1000000;
+                                float approximation_error = (current.X - FillEnd.point.X) / 1000000;
                                 while (true)
                                 {
                                     if (AlmostEqual(current, FillEnd.point, approximation_error))
@@ -392,7 +392,7 @@ namespace PriraTor
                                 {
                                     PointF current = FillEnd.point;
                                     PointF next = new PointF();
-                                    float approximation_error = (float)(current.X - FillStart.point.X) / 1000000;
+                                    float approximation_error = (current.X - FillStart.point.X) / 1000000;
                                     while (true)
                                     {
                                         if (AlmostEqual(current, FillStart.point, approximation_error))
@@ -419,7 +419,7 @@ namespace PriraTor
                                 {
                                     PointF current = FillStart.point;
                                     PointF next = new PointF();
-                                    float approximation_error = (float)(current.X - FillEnd.point.X) / 1000000;
+                                    float approximation_error = (current.X - FillEnd.point.X) / 1000000;
                                     while (true)
                                     {
                                         if (AlmostEqual(current, FillEnd.point, approximation_error))
