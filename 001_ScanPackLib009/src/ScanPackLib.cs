@@ -232,7 +232,7 @@ namespace ScanPackHelper
          *
          *
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SoftwareReset();
 
         /**------------------------------------------------------------------
@@ -242,7 +242,7 @@ namespace ScanPackHelper
          *  
          */
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetFocusCheckPosition(UInt32 sdh, ref Point_3d_type p);
 
         /**-------------------------------------------------------------------
@@ -251,7 +251,7 @@ namespace ScanPackHelper
          * @param  h             - returns the event handle
          * @return 0 on success, negative on failure
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetJobEventHandle(UInt32 syncDomain, ref UInt32 h);
 
         /**------------------------------------------------------------------
@@ -261,7 +261,7 @@ namespace ScanPackHelper
          * @return If function completes successfully, returns 0, 
          *          otherwise it returns a nonzero error code.
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 ConfigVectWeld(
             UInt32 syncdomain, 
             ref Weld_Config_Data data);
@@ -273,7 +273,7 @@ namespace ScanPackHelper
          * @return If function completes successfully, returns 0, 
          *          otherwise it returns a nonzero error code.
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 ConfigPointWeld(
             UInt32 syncdomain, 
             ref Weld_Point_Config_Data data);
@@ -302,7 +302,7 @@ namespace ScanPackHelper
          * @param  laser_table_out_count - pointer to return count
          *</summary>
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 ConfigVectorsScan(
             UInt32 syncdomain, // IN
             ref Scan_Vectors_Config_Data data, // IN
@@ -323,7 +323,7 @@ namespace ScanPackHelper
          * @return If function completes successfully, returns 0, otherwise it 
          *          returns a nonzero error code.
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 ConfigPointsScan(
             UInt32 syncdomain, 
             ref Scan_Points_Config_Data data);
@@ -356,7 +356,7 @@ namespace ScanPackHelper
          *          
          * 
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetRotaryConfig(
             UInt32 syncdomain,
             ref Rotary_Config_type data);
@@ -370,7 +370,7 @@ namespace ScanPackHelper
          * otherwise it returns a nonzero error code.
          * 
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SetRotaryConfig(
             UInt32 syncdomain,
             ref Rotary_Config_type data);
@@ -381,17 +381,17 @@ namespace ScanPackHelper
          * 
          */
         /** Reads and sets the stage offset (LaserLIB). */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetStageOffset(
             UInt32 syncdomain,
             ref Point_3d_type offset);
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SetStageOffset(
             UInt32 syncdomain,
             ref Point_3d_type offset);
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SaveRotaryConfig(
             UInt32 syncdomain,
             ref Rotary_Config_type data);
@@ -411,19 +411,19 @@ namespace ScanPackHelper
         RETURN  1 if successful, -1 if unsuccessful
          */
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SaveStageTransform(
             UInt32 syncdomain,
             ref Xform_3d_type T,
             ref Rotary_Config_type R);
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SaveStageTransform(
             UInt32 syncdomain,
             IntPtr T,
             ref Rotary_Config_type R);
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SaveStageTransform(
             UInt32 syncdomain,
             ref Xform_3d_type T,
@@ -434,7 +434,7 @@ namespace ScanPackHelper
          * @param syncDomain- handle previously opened by SpkGetSyncDomain
          * 
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SaveCoordination(
             UInt32 syncdomain,
             ref Coordination_params_type Coord);
@@ -444,7 +444,7 @@ namespace ScanPackHelper
          * @param syncDomain- handle previously opened by SpkGetSyncDomain
          * @param stages - choose one of STAGE_A, STAGE_B, STAGE_C 
          */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 HomeOrclearStages(
             UInt32 syncdomain,
             UInt32 stages);
@@ -454,12 +454,12 @@ namespace ScanPackHelper
          * 
          */
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetStage2WorldXform(
             UInt32 syncDomain, // IN
             ref Xform_3d_type xForm);// OUT
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SetStage2WorldXform(
             UInt32 syncDomain, // IN
             ref Xform_3d_type xForm);
@@ -468,7 +468,7 @@ namespace ScanPackHelper
         Used to specify a 2D transformation (XY only) from the nominal
             window coordinates to the actual window coordinates.
         */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 SetAdapter2D
             (
                 UInt32 sdh, 
@@ -482,7 +482,7 @@ namespace ScanPackHelper
         Used to specify a 2D transformation (XY only) from the nominal
             window coordinates to the actual window coordinates.
         */
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetAdapter2D
             (
                 UInt32 sdh,
@@ -1176,7 +1176,7 @@ namespace ScanPackHelper
             ref UInt32 status
             );
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 CheckScanner(
             string name,
             ref UInt32 status
@@ -2004,7 +2004,7 @@ namespace ScanPackHelper
      * @param head
      */
 
-        [DllImport("LaserLIB.dll")]
+        [DllImport("LaserLib.dll")]
         public static extern UInt32 GetHeadConfig(UInt32 syncdomain, ref Head_Config_type head);
 
         #endregion

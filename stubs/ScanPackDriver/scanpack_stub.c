@@ -7,7 +7,7 @@
  * in memory, for the tests and the example, and computes transforms for real.
  *
  * Built as libscanpackstub.so; ScanPackLib009.dll.config (a Mono dllmap) sends
- * "ScanPack.dll", "LaserLib.dll", "LaserLIB.dll" and "Kernel32.dll" here.
+ * "ScanPack.dll", "LaserLib.dll" and "Kernel32.dll" here.
  *
  * Behaviour of the stand-in:
  *  - spk_get_sync_domain gives the handle SPK_STUB_HANDLE (0x5301) for any
