@@ -132,6 +132,17 @@ namespace Tests
             Point_3d_type[] points = ScanPackLib.FloatArray2Point3d(values);
             Assert.Equal(4, points.Length);
             Assert.Equal(new[] { 10f, 11f, 12f }, new[] { points[3].x, points[3].y, points[3].z });
+            LineSegment segment = new LineSegment(1, 2, 3, 4, 5, 6);
+            segment.Add(new Point_3D(1, 1, 1));
+            Assert.Equal(new[] { 2f, 3f, 4f, 5f, 6f, 7f }, ScanPackLib.MakeFloatArray(new[] { segment }));
+        }
+
+        [Fact]
+        public void DriverConfigRecordsPrintOneFieldALine()
+        {
+            object[] records = { new ScanPackLib.Weld_Config_Data(), new ScanPackLib.Weld_Point_Config_Data(),
+                new ScanPackLib.Scan_Vectors_Config_Data(), new ScanPackLib.Scan_Points_Config_Data() };
+            Assert.All(records, record => Assert.StartsWith("\n", record.ToString()));
         }
 
         [Fact]

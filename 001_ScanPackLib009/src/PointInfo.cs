@@ -104,8 +104,8 @@ namespace ScanPackHelper
 
       public void Add (Point_3D offset)
       {
-         _start = new Point_3D (_start.X + offset.X, _start.Y + offset.Y, 0);
-         _end = new Point_3D (_end.X + offset.X, _end.Y + offset.Y, 0);
+         _start = new Point_3D (_start.X + offset.X, _start.Y + offset.Y, _start.Z + offset.Z);
+         _end = new Point_3D (_end.X + offset.X, _end.Y + offset.Y, _end.Z + offset.Z);
       }
 
       public Point_3D MidPoint ()

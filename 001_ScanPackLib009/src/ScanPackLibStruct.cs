@@ -385,7 +385,7 @@ namespace ScanPackHelper
 
             public override string ToString()
             {
-                return ("\\nKeyHoleTime = "+KeyHoleTime + 
+                return ("\nKeyHoleTime = "+KeyHoleTime + 
                                     " \nKeyHoleDelay = "+KeyHoleDelay + 
                                     " \nKeyHoleLaserPower = "+KeyHoleLaserPower + 
                                     " \nKeyHolePulseWidth = "+KeyHolePulseWidth + 
@@ -422,7 +422,7 @@ namespace ScanPackHelper
 
             public override string ToString()
             {
-                return ("\\nWeldTime = "+WeldTime +
+                return ("\nWeldTime = "+WeldTime +
                         " \nWeldLaserPower = "+WeldLaserPower +
                         " \nWeldPulseFreq = "+WeldPulseFreq +
                         " \nWeldPulseWidth = "+WeldPulseWidth +
@@ -454,7 +454,7 @@ namespace ScanPackHelper
 
             public override string ToString()
             {
-                return ("\\nVelocityInitial = "+VelocityInitial +
+                return ("\nVelocityInitial = "+VelocityInitial +
                         " \nVelocityMaximum = "+VelocityMaximum +
                         " \nAcceleration = "+Acceleration +
                         " \nLinkRate = "+LinkRate +
@@ -485,7 +485,7 @@ namespace ScanPackHelper
 
             public override string ToString()
             {
-                return ("\\nVelocity = "+Velocity +
+                return ("\nVelocity = "+Velocity +
                         " \nLinkRate = "+LinkRate +
                         " \nLinkSettleTc = "+LinkSettleTc +
                         " \nLaserOnAdj = "+LaserOnAdj +
