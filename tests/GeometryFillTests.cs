@@ -156,6 +156,13 @@ namespace Tests
                 Assert.Equal(11, ys.Count);
                 for (int i = 1; i < ys.Count; i++) Near(1, ys[i] - ys[i - 1]);
             }
+
+            // a second fill by the same filler takes its grid from its own shape, also after a fill of one line
+            List<System.Drawing.PointF[]> low = Box(0, 0.5f), high = Box(0.3f, 5);
+            WeldShapesBase filler = new WeldShapesBase();
+            filler.FillShapesWithLines(low, 0, 1, 0, eFillType.VectorsUniDirectionalIsoGrid);
+            Assert.Equal(new WeldShapesBase().FillShapesWithLines(high, 0, 1, 0, eFillType.VectorsUniDirectionalIsoGrid).SelectMany(l => l),
+                filler.FillShapesWithLines(high, 0, 1, 0, eFillType.VectorsUniDirectionalIsoGrid).SelectMany(l => l));
         }
 
         // G7: a 10 x 10 square turned out of the xy plane is hatched in its own plane; one FillProperties gives lines and points.
@@ -251,7 +258,7 @@ namespace Tests
         [Fact]
         public void BeamCompensationOffsetsEverySideAndRunsAgainAlike()
         {
-            TextPolylineGeneratorBarcode gen = new TextPolylineGeneratorBarcode { Width = 20, WidthPercent = 50, Height = 10, BeamDiameter = 2,
+            TextPolylineGeneratorBarcode gen = new TextPolylineGeneratorBarcode { Width = 20, WidthPercent = 50, Height = 10, BeamDiameter = 2, BottomLeftX = 3,
                 FillShape = false, Compensation = TextPolylineGeneratorBarcode.BeamCompensation.Outside, FontName = "DejaVu Serif" };
             gen.FontName = gen.FontName;
             Assert.Equal("DejaVu Serif", gen.FontName);
@@ -265,6 +272,12 @@ namespace Tests
             Near(12, top - bottom);
             Assert.All(outline, q => Assert.True(Math.Abs(q.X - left) < Tol || Math.Abs(q.X - right) < Tol || Math.Abs(q.Y - bottom) < Tol || Math.Abs(q.Y - top) < Tol,
                 FormattableString.Invariant($"({q.X}, {q.Y}) is on no side")));
+
+            // the path alone again leaves the outline where it is; each extent bounds a piece of the path
+            System.Drawing.PointF[] kept = (System.Drawing.PointF[])outline.Clone();
+            gen.GenerateShape(square, false);
+            Assert.Equal(kept, gen.PolyLine[0]);
+            Assert.All(gen.GetCharacterExtents(), r => Assert.True(r.Width > 0));
         }
 
         // G8: an inverted DataMatrix outlines the light modules, which leave out the left column and the bottom row.
@@ -354,6 +367,14 @@ namespace Tests
             gen.Text = "ABAB";
             gen.GenerateShape();
             Assert.True(gen.MaxExtent.X - gen.MinExtent.X > 1.8f * first);
+
+            // the path alone again leaves the placed polylines where they are; each extent bounds a piece of the path
+            gen.BottomLeftX = 5;
+            gen.GenerateShape();
+            List<System.Drawing.PointF> placed = gen.PolyLine.SelectMany(l => l).ToList();
+            gen.GenerateShape(false);
+            Assert.Equal(placed, gen.PolyLine.SelectMany(l => l));
+            Assert.All(gen.GetCharacterExtents(), r => Assert.True(r.Width > 0));
         }
 
         // G11: LINE, closed LWPOLYLINE at elevation 2, ARC 270 -> 0 degrees (a quarter: 16 segments), CIRCLE (64), POINT.
@@ -402,6 +423,13 @@ namespace Tests
         }
 
         private static Vector V(float x1, float y1, float x2, float y2) { return new Vector(x1, y1, x2, y2); }
+
+        private static List<System.Drawing.PointF[]> Box(float left, float height)
+        {
+            System.Drawing.PointF[] c = { new System.Drawing.PointF(left, 0), new System.Drawing.PointF(left + 10, 0),
+                new System.Drawing.PointF(left + 10, height), new System.Drawing.PointF(left, height) };
+            return Enumerable.Range(0, 4).Select(i => new[] { c[i], c[(i + 1) % 4] }).ToList();
+        }
 
         private static VectorList Vl(params Vector[] v) { return new VectorList(v.ToList()); }
 

@@ -59,8 +59,8 @@ namespace Tests
             PointList inverted = new PointList(new ImageProperties { FileName = file, Pitch = 0.5f, DesiredWidth = 10, Invert = true });
             Assert.All(inverted.points, p => Assert.InRange(p.X, -5f, -0.5f));
 
-            // SPKPointsFromBitmap turns an image it cannot read into no points.
-            Assert.Equal(0, new PointList(new ImageProperties { FileName = file + ".missing", Pitch = 0.5f, DesiredWidth = 10 }).Count);
+            // An image that cannot be read is an error, not an image without points.
+            Assert.Throws<LibraryException>(() => new PointList(new ImageProperties { FileName = file + ".missing", Pitch = 0.5f, DesiredWidth = 10 }));
         }
 
         [Fact]

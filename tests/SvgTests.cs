@@ -28,13 +28,16 @@ namespace Tests
                 "<ellipse cx=\"20mm\" cy=\"80mm\" rx=\"6mm\" ry=\"3mm\"/>" +
                 "<line x1=\"1mm\" y1=\"2mm\" x2=\"3mm\" y2=\"4mm\"/>" +
                 "<polyline points=\"37.795,340.155 75.59,340.155\"/>" +
-                "<polygon points=\"-37.795,0 0,0 0,-37.795\" transform=\"translate(377.95,377.95)\"/>");
+                "<polygon points=\"-37.795,0 0,0 0,-37.795\" transform=\"translate(377.95,377.95)\"/>" +
+                "<polygon points=\"37.795,188.975 75.59,188.975\"/>");
             AssertHas(v, 10, -20, 40, -20);
             AssertHas(v, 40, -60, 10, -60);
             AssertHas(v, 1, -2, 3, -4);
             AssertHas(v, 10, -90, 20, -90);
             AssertHas(v, 90, -100, 100, -100);
             AssertHas(v, 100, -100, 100, -90);
+            AssertHas(v, 10, -50, 20, -50);
+            Assert.Contains(v, x => Near(x.Start, 20, -50) && Near(x.End, 10, -50));   // the two-point polygon closes on its first point
 
             List<Point> rounded = Ends(v).Where(p => p.X > 49 && p.X < 71 && p.Y > -21 && p.Y < -9).ToList();
             Assert.Contains(rounded, p => Near(p, 52, -10));
@@ -56,6 +59,11 @@ namespace Tests
             AssertHas(v, 10, -90, 20, -90);
             AssertHas(v, 90, -100, 100, -100);
             AssertHas(v, 100, -100, 100, -90);
+
+            // A drawing left of and below the origin is centred alike.
+            v = ParseFile("<rect x=\"-100mm\" y=\"-100mm\" width=\"100mm\" height=\"100mm\"/>");
+            AssertHas(v, 0, 0, 100, 0);
+            AssertHas(v, 100, -100, 0, -100);
         }
 
         [Fact]
@@ -90,6 +98,8 @@ namespace Tests
             AssertHas(v, 94, -55, 60, -50);
             AssertHas(v, 50, -50, 50, -60);
             AssertHas(v, 60, -70, 60, -80);
+            Root root = new Root { Vectors = new VectorList(v) };
+            Assert.Equal(v.Count, root.Copy().Vectors.Count);
         }
 
         [Fact]
@@ -113,7 +123,10 @@ namespace Tests
             string text = Path.Combine(Path.GetTempPath(), "not_svg_test.txt");
             File.WriteAllText(text, Svg(Frame));
             Assert.Throws<SvgException>(() => Parser.Parse(text, 1));
-            Assert.Throws<SvgException>(() => ParseFile(Frame + "<path d=\"M 0 0 X 10 10\"/>"));
+            string bad = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".svg");
+            File.WriteAllText(bad, Svg(Frame + "<path d=\"M 0 0 X 10 10\"/>"));
+            Assert.Throws<SvgException>(() => Parser.Parse(bad, 1));
+            using (new FileStream(bad, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }   // the failed parse closed the file
             LibraryException e = Assert.Throws<LibraryException>(() => new VectorList(new SvgProperties { Stream = new MemoryStream(Encoding.UTF8.GetBytes(Svg("<path d=\"M 0 0 X 1\"/>"))) }));
             Assert.StartsWith("VectorList(SvgProperties) error:", e.Message);
         }

@@ -24,6 +24,8 @@ namespace PriraTor
         public void SetBitmap(String imageFileName)
         {
             ImageFileName = imageFileName;
+            if (OrigBMP != null)
+                OrigBMP.Dispose();
             OrigBMP = (Bitmap)Image.FromFile(ImageFileName);
             OrigBMP.SetResolution(96, 96);
         }
@@ -125,6 +127,7 @@ namespace PriraTor
 
             // Copy from source address of bmpdata to source buffer
             Marshal.Copy(SourceAddress, sourceBuffer, 0, sourceBufferSize);
+            tmpBMP.UnlockBits(bmpData);
 
             // Initialize array to hold reduced data
             int unitsPerLine = (int)(0.9999 + tmpBMP.Width / 32f);
@@ -163,6 +166,10 @@ namespace PriraTor
 
                 rasters.Add((Raster)raster.Clone());
             }
+            tileBmp.Dispose();
+            rotBMP.Dispose();
+            newBitmap.Dispose();
+            tmpBMP.Dispose();
             return rasters;
         }
 

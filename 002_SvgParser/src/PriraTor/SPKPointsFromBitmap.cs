@@ -39,7 +39,9 @@ namespace PriraTor
                 Bmp = (Bitmap)Image.FromFile(ImageFileName);
                 if (desired_width_in_pixels != Bmp.Size.Width)
                 {
+                    Bitmap original = Bmp;
                     Bmp = new Bitmap(Bmp, new Size(desired_width_in_pixels, desired_width_in_pixels * Bmp.Size.Height / Bmp.Size.Width));
+                    original.Dispose();
                 }
             }
             catch (Exception)
@@ -78,7 +80,7 @@ namespace PriraTor
                                 Color src_color;
                                 float src_brightness = Src.GetBrightness(x, y, out src_color);
                                 Color tile_color;
-                                float tile_brightness = Tile.GetBrightness(x % tile_h, y % tile_w, out tile_color);
+                                float tile_brightness = Tile.GetBrightness(x % tile_w, y % tile_h, out tile_color);
                                 if (src_brightness > tile_brightness)
                                 {
                                     Point_3d_type pt;
@@ -106,7 +108,7 @@ namespace PriraTor
                                 Color src_color;
                                 float src_brightness = Src.GetBrightness(x, y, out src_color);
                                 Color tile_color;
-                                float tile_brightness = Tile.GetBrightness(x % tile_h, y % tile_w, out tile_color);
+                                float tile_brightness = Tile.GetBrightness(x % tile_w, y % tile_h, out tile_color);
                                 if (src_brightness > tile_brightness)
                                 {
                                     Point_3d_type pt;
@@ -142,7 +144,7 @@ namespace PriraTor
                                 Color src_color;
                                 float src_brightness = Src.GetBrightness(x, y, out src_color);
                                 Color tile_color;
-                                float tile_brightness = Tile.GetBrightness(x % tile_h, y % tile_w, out tile_color);
+                                float tile_brightness = Tile.GetBrightness(x % tile_w, y % tile_h, out tile_color);
                                 if (src_brightness < tile_brightness)
                                 {
                                     Point_3d_type pt;
@@ -170,7 +172,7 @@ namespace PriraTor
                                 Color src_color;
                                 float src_brightness = Src.GetBrightness(x, y, out src_color);
                                 Color tile_color;
-                                float tile_brightness = Tile.GetBrightness(x % tile_h, y % tile_w, out tile_color);
+                                float tile_brightness = Tile.GetBrightness(x % tile_w, y % tile_h, out tile_color);
                                 if (src_brightness < tile_brightness)
                                 {
                                     Point_3d_type pt;
@@ -196,6 +198,7 @@ namespace PriraTor
 
                 Src.UnlockImage();
                 Tile.UnlockImage();
+                tile_bmp.Dispose();
 
                 if (List_pixels.Count == 0)
                 {
@@ -206,10 +209,10 @@ namespace PriraTor
                     return List_pixels.ToArray();
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                throw new LibraryException(String.Format("ConvertBmp2Points error:\n{0}", exception.Message));
             }
-            return null;
         }
 
         public class FastBitmap

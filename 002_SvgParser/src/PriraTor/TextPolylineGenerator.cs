@@ -222,17 +222,20 @@ namespace PriraTor
             m.Reset();
             m.Rotate(System.Convert.ToSingle(Rotation));
             graphicsPath.Transform(m);
-            foreach (var p in polyLine)
-            {
-                m.TransformPoints(p);
-            }
+            if (generatePolyLines)
+                foreach (var p in polyLine)
+                {
+                    m.TransformPoints(p);
+                }
             m.Reset();
             m.Translate((float)BottomLeftX, (float)BottomLeftY);
             graphicsPath.Transform(m);
-            foreach (var p in polyLine)
-            {
-                m.TransformPoints(p);
-            }
+            if (generatePolyLines)
+                foreach (var p in polyLine)
+                {
+                    m.TransformPoints(p);
+                }
+            m.Dispose();
         }
 
         public List<RectangleF> GetCharacterExtents()
@@ -248,8 +251,11 @@ namespace PriraTor
                     pointCount = iter.NextMarker(markerPath);
                     var charExtent = markerPath.GetBounds();
                     markerPath.Reset();
-                    extents.Add(charExtent);
+                    if (pointCount != 0)
+                        extents.Add(charExtent);
                 }
+                iter.Dispose();
+                markerPath.Dispose();
             }
             return extents;
         }

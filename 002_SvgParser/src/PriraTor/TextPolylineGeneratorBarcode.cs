@@ -230,8 +230,11 @@ namespace PriraTor
                     pointCount = iter.NextMarker(subPath);
                     RectangleF subPathBounds = subPath.GetBounds();
                     subPath.Reset();
-                    extents.Add(subPathBounds);
+                    if (pointCount != 0)
+                        extents.Add(subPathBounds);
                 }
+                iter.Dispose();
+                subPath.Dispose();
             }
             return extents;
         }
@@ -417,8 +420,9 @@ namespace PriraTor
             graphicsPath.Transform(matrix);
 
             // rotate polylines
-            foreach (PointF[] pArray in PolyLine)
-                matrix.TransformPoints(pArray);
+            if (generatePolyLines)
+                foreach (PointF[] pArray in PolyLine)
+                    matrix.TransformPoints(pArray);
 
             // translate to required position
             matrix.Reset();
@@ -426,8 +430,10 @@ namespace PriraTor
             graphicsPath.Transform(matrix);
 
             // translate polylines
-            foreach (PointF[] pArray in PolyLine)
-                matrix.TransformPoints(pArray);
+            if (generatePolyLines)
+                foreach (PointF[] pArray in PolyLine)
+                    matrix.TransformPoints(pArray);
+            matrix.Dispose();
         }
 
         #endregion

@@ -210,6 +210,7 @@ namespace PriraTor
             if(0 == line)
             {
                 build_intersection_list_counter = 0;
+                last_line = uint.MaxValue;
             }
             
             fixed (float* ptr_head = &PolyLineInArray[0])

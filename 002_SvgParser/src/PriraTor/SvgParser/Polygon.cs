@@ -80,8 +80,8 @@ namespace PriraTor.SvgParser
                 }
 
                 Vector lastVector = new Vector(p.ElementAt(0), -p.ElementAt(1), p.ElementAt(2), -p.ElementAt(3));
-                Vector closingVector = new Vector(lastVector.End, Vectors.Element(0).Start);
                 Vectors.Append(lastVector);
+                Vector closingVector = new Vector(lastVector.End, Vectors.Element(0).Start);
                 Vectors.Append(closingVector);
 
                 if (attributes.ContainsKey("transform"))

@@ -23,7 +23,7 @@ namespace PriraTor.SvgParser
         {
             try
             {
-                return new Root();
+                return new Root() { Vectors = new VectorList(this.Vectors) };
             }
             catch (Exception e)
             {

@@ -38,8 +38,14 @@ namespace PriraTor.SvgParser
                 if (File.Exists(file) && file.EndsWith(".svg"))
                 {
                     FileStream input = File.OpenRead(file);
-                    svg = Parse(input, segments);
-                    input.Close();
+                    try
+                    {
+                        svg = Parse(input, segments);
+                    }
+                    finally
+                    {
+                        input.Close();
+                    }
                     return svg;
                 }
                 else
@@ -86,8 +92,8 @@ namespace PriraTor.SvgParser
                 VectorList extent = new VectorList(new ExtentProperties(root.shape.Vectors, 2));
                 
                 // The shape is centered in the middle of Bbox
-                float yshift = Math.Abs(extent.Center.Y);
-                float xshift = Math.Abs(extent.Center.X);
+                float yshift = -extent.Center.Y;
+                float xshift = extent.Center.X;
 
                 root.shape.Vectors.Shift(-xshift, yshift);
                 return root.shape.Vectors;

@@ -50,6 +50,7 @@ namespace PriraTor.SvgParser
         public void Clear()
         {
             _segments.Clear();
+            if (Owner != null) Owner.OnPathUpdated();
         }
         public bool Contains(SvgPathSegment item)
         {
