@@ -60,7 +60,7 @@ namespace Tests
             AssertHas(v, 90, -100, 100, -100);
             AssertHas(v, 100, -100, 100, -90);
 
-            // A drawing left of and below the origin is centred alike.
+            // A drawing left of and above the SVG origin is centred alike.
             v = ParseFile("<rect x=\"-100mm\" y=\"-100mm\" width=\"100mm\" height=\"100mm\"/>");
             AssertHas(v, 0, 0, 100, 0);
             AssertHas(v, 100, -100, 0, -100);
